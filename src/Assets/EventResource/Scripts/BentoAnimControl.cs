@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BentoAnimControl : MonoBehaviour {
+
+    public GameObject mainObj;
+
+	public void BentoShot()
+    {
+        FieldMainControl.self.PutBento(mainObj);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FairyRouteScript : MonoBehaviour {
+    public GameObject[] startpos;
+    public GameObject routepath;
+}

@@ -1,0 +1,138 @@
+using UnityEngine;
+using System.Collections;
+using System;
+using System.Security.Cryptography;
+using UnityEngine.UI;
+using Parse;
+
+
+public class BackGroundSaveControl : MonoBehaviour
+{
+	public static BackGroundSaveControl self;
+
+	bool loadFlag = false;
+	bool loginFlag = false;
+
+	string objectID;
+	
+	string returnText = string.Empty;
+	
+	void Awake ()
+	{
+		self = this;
+	}
+	
+	void Start ()
+	{
+	}
+
+	public void BGSaveUpload()
+	{
+		if (loginFlag && ParseUser.CurrentUser != null) {
+			StartCoroutine(ParseGetUserRow("save", "PlayData"));
+		}
+	}
+
+	public void setSave (ParseObject ev)
+	{
+		string playerSaveString = (string)MainGameControl.self.AllSaveAndString ();
+		ev ["PlayerData"] = playerSaveString;
+
+		Debug.Log (playerSaveString);
+		Debug.Log ("↑SaveAndString");
+
+		ev ["User"] = ParseUser.CurrentUser;
+		ev ["savetime"] = DateTime.UtcNow.AddHours (9).ToString ();
+		ev ["lv"] = MainGameControl.self.playerMainData.lv;
+		ev ["coin"] = BigCalNum.ConvertString (MainGameControl.self.coin);
+		ev ["relic"] = BigCalNum.ConvertLongString (MainGameControl.self.artifact);
+		ev ["nowstage"] = MainGameControl.self.stageMainData.stage;
+		ev ["gem"] = BigCalNum.ConvertLongString (MainGameControl.self.gem);
+		
+		ev.SaveAsync().ContinueWith(t => {
+			if (!t.IsFaulted && !t.IsCanceled) {
+				Debug.Log ("BackGroundSave:save success");
+				returnText = "BackGroundSave:save success\n";
+			} else {
+				Debug.Log ("BackGroundSave:save failure");
+				returnText = "BackGroundSave:save failure\n";
+			}
+		});
+	}
+
+	IEnumerator ParseGetUserRow (string funcCase, string tableName)
+	{
+		ParseQuery<ParseObject> query = new ParseQuery<ParseObject> (tableName);
+		query = query.OrderBy ("createdAt");
+		query = query.Limit (1);
+		query = query.WhereEqualTo ("User", ParseUser.CurrentUser);
+		var task = query.FindAsync ();
+		while (!task.IsCompleted) {
+			yield return new WaitForSeconds (0.1f);
+		}
+		foreach (ParseObject log in task.Result) {
+			objectID = log.ObjectId;
+		}
+
+		if (funcCase == "save") {
+			if (objectID == null) {
+				ParseObject ev = new ParseObject (tableName);
+				setSave (ev);
+			} else {
+				StartCoroutine (ParseGetUserRowOid (objectID, "save", tableName));
+			}
+		}
+	}
+
+	IEnumerator ParseGetUserRowOid (string oid, string funcCase, string tableName)
+	{
+		var query = ParseObject.GetQuery (tableName);
+		var task = query.GetAsync (oid);
+		while (!task.IsCompleted) {
+			yield return new WaitForSeconds (0.1f);
+		}
+		
+		ParseObject ev = task.Result;
+		if (funcCase == "save") {
+			setSave (ev);
+		}
+	}
+
+	void Update ()
+	{
+
+		if (!loadFlag) {
+			if (SavableSingleton<AccountSaveData>.Instance.parseId != string.Empty && SavableSingleton<AccountSaveData>.Instance.parsePW != string.Empty) {
+				if (SavableSingleton<AccountSaveData>.Instance.parseId != null && SavableSingleton<AccountSaveData>.Instance.parsePW != null) {
+					loadFlag = true;
+					if (ParseUser.CurrentUser != null) {
+						Debug.Log ("BackGroundSave:Login already");
+						DebugControl.self.dbtexttext.text = "BackGroundSave:Login already\n" + DebugControl.self.dbtexttext.text;
+						loginFlag = true;
+					} else {
+						var tmpId = SavableSingleton<AccountSaveData>.Instance.parseId;
+						var tmpPw = SavableSingleton<AccountSaveData>.Instance.parsePW;
+						
+						ParseUser.LogInAsync (tmpId, tmpPw).ContinueWith (tb => {
+							if (!tb.IsFaulted && !tb.IsCanceled) {
+								Debug.Log ("BackGroundSave:Login success");
+
+								DebugControl.self.dbtexttext.text = "BackGroundSave:Login success\n" + DebugControl.self.dbtexttext.text;
+								loginFlag = true;
+							} else {
+								Debug.Log ("BackGroundSave:Login failure");
+
+								DebugControl.self.dbtexttext.text = "BackGroundSave:Login failure\n" + DebugControl.self.dbtexttext.text;
+								loadFlag = false;
+							}
+						});
+					}
+				}
+			}
+		}
+		if (returnText != string.Empty) {
+			DebugControl.self.dbtexttext.text = returnText + DebugControl.self.dbtexttext.text;
+			returnText = string.Empty;
+		}
+	}
+}

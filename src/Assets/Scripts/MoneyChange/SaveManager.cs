@@ -1,0 +1,6 @@
+using UnityEngine;
+public class AccountSaveData : SavableSingleton<AccountSaveData>
+{
+    public string parseId;
+    public string parsePW;
+}
