@@ -7,6 +7,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Numerics;
+using Vector3 = UnityEngine.Vector3;
 
 [AddComponentMenu("ExScripts/Main/MainGameControl")]
 public class MainGameControl : MonoBehaviour {

@@ -266,13 +266,13 @@ public class MainUI : MonoBehaviour {
 		NowStageNo.text = stageno.ToString ();
 		int length = NowStageNo.text.Length;
 		if (length >= 4) {
-			NowStageNo.transform.gameObject.GetComponent<BitmapFontScaler> ().fonstScale = 17f;
+			NowStageNo.transform.gameObject.GetComponent<BitmapFontScaler> ().FontScale = 17f;
 			NowStageNo.transform.gameObject.GetComponent<BitmapFontScaler> ().UpdateScale ();
 		}else if(length == 3){
-			NowStageNo.transform.gameObject.GetComponent<BitmapFontScaler> ().fonstScale = 22f;
+			NowStageNo.transform.gameObject.GetComponent<BitmapFontScaler> ().FontScale = 22f;
 			NowStageNo.transform.gameObject.GetComponent<BitmapFontScaler> ().UpdateScale ();
 		}else{
-			NowStageNo.transform.gameObject.GetComponent<BitmapFontScaler> ().fonstScale = 26f;
+			NowStageNo.transform.gameObject.GetComponent<BitmapFontScaler> ().FontScale = 26f;
 			NowStageNo.transform.gameObject.GetComponent<BitmapFontScaler> ().UpdateScale ();
 		}
 		int prev = stageno - 1;

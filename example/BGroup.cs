@@ -1,0 +1,282 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// シーン BGroup: ゲーム本体。フィールド (ワールド座標、メインカメラ) と UI (UI カメラ、1 px = 0.25 単位のキャンバス)
+public static partial class Scenes
+{
+	/// フィールドをタップする画面上の点 (敵のいるあたり)
+	public static Vector3 FieldTouchPoint() { return UnityEngine.Camera.main.WorldToScreenPoint(new Vector3(0, -30, 0)); }
+
+	static GameObject game, field, ui;
+	static MainGameControl main;
+
+	static void BGroup()
+	{
+		Targets.Clear();
+		Camera(null).AddComponent<SetScreen>();
+		GameObject uiCam = Camera("UICamera");
+		uiCam.AddComponent<SetScreenUICam>();
+		ui = Obj("UI", null, typeof(RectTransform));
+		ui.transform.localScale = new Vector3(0.25f, 0.25f, 1);
+		((RectTransform)ui.transform).sizeDelta = new Vector2(1200, 1920);
+
+		Game();
+		Field();
+		MainUi(uiCam.GetComponent<UnityEngine.Camera>());
+		Front();
+		Menus();
+		Top();
+		Debugging();
+	}
+
+	/// ゲームの中心: MainGameControl と、シーン全体で一つずつのコントローラー
+	static void Game()
+	{
+		game = Obj("GameMain");
+		main = game.AddComponent<MainGameControl>();
+		main.BGMAS = Obj("BGM", game.transform).AddComponent<AudioSource>();
+		main.SEAS = Obj("SE", game.transform).AddComponent<AudioSource>();
+		main.MainDMG = game.AddComponent<MainDMGControl>();
+		main.MainDMG.waveCtrl = game.AddComponent<WaveControl>();
+		Sound(game);
+		game.AddComponent<BGMControl>().BGMs = Clips("bgm", 3);
+		ImageDataBank bank = game.AddComponent<ImageDataBank>();
+		foreach (System.Reflection.FieldInfo f in typeof(ImageDataBank).GetFields())
+			if (f.FieldType == typeof(Sprite[])) f.SetValue(bank, Sprites(f.Name, f.Name == "ArtifactImg" ? 29 : f.Name == "AchievementImg" ? 14 : f.Name.EndsWith("Skill") ? 16 : 30));
+		game.AddComponent<BackGroundSaveControl>();
+		game.AddComponent<RankingControl>();
+		game.AddComponent<AdfurikunControl>();
+		game.AddComponent<Prime31.GoogleIABEventListener>();
+	}
+
+	/// フィールド: 背景、地面、敵、ドロップ、仲間、プレイヤー
+	static void Field()
+	{
+		field = Obj("Field");
+		FieldMainControl fmc = field.AddComponent<FieldMainControl>();
+
+		GameObject bg = Obj("BG", field.transform);
+		BGMainControl bgc = bg.AddComponent<BGMainControl>();
+		bgc.bg1 = Obj("bg1", bg.transform).AddComponent<SpriteRenderer>();
+		bgc.bg2 = Obj("bg2", bg.transform).AddComponent<SpriteRenderer>();
+		bgc.bg5 = Obj("bg5", bg.transform).AddComponent<SpriteRenderer>();
+		bgc.bg4 = Renderers(bg, "bg4", 2);
+		bgc.bg4a = Renderers(bg, "bg4a", 1);
+		bgc.bg4b = Renderers(bg, "bg4b", 1);
+		bgc.bg4c = Renderers(bg, "bg4c", 2);
+		bgc.bg3 = Engine.Prefab(new GameObject("bg3", typeof(SpriteRenderer)));
+		bgc.bg3trans = Obj("bg3trans", bg.transform).transform;
+		fmc.bgGroupScript = bgc;
+
+		fmc.EffectGroup = Obj("Effects", field.transform);
+		fmc.DropItemStockParent = Obj("Drops", field.transform).transform;
+		GameObject pick = Effect("PickEffect", 0.5f), retreat = Effect("RetreatEffect", 0.5f);
+		fmc.EffectPrefab = new[] { pick, retreat };
+		fmc.CoinPrefab = Drop("Coin", typeof(DropItemScript));
+		fmc.GemPrefab = Drop("Gem", typeof(DropItemOtherScript));
+		fmc.RelicPrefab = Drop("Relic", typeof(DropItemOtherScript));
+
+		GameObject ground = Obj("Ground", field.transform);
+		ground.transform.localPosition = new Vector3(0, -55, 0);
+		ground.AddComponent<BoxCollider2D>().size = new Vector2(150, 10);
+		GameObject floor = Obj("EnemyDestroyFloor", field.transform);
+		floor.transform.localPosition = new Vector3(0, -160, 0);
+		floor.AddComponent<BoxCollider2D>().size = new Vector2(600, 10);
+		floor.AddComponent<EnemyDestroyToHide>();
+
+		GameObject enemies = Obj("Enemies", field.transform);
+		enemies.AddComponent<EnemyZakoControl>().ZakoPrefab = Zako();
+		WaveControl wave = main.MainDMG.waveCtrl;
+		wave.MiniBossPrefab = Boss("MiniBoss");
+		wave.BossPrefab = new[] { Boss("Boss1"), Boss("Boss2") };
+		wave.GoldChestPrefab = Boss("GoldChest");
+
+		GameObject heroPos = Obj("HeroPos", field.transform);
+		main.HeroPos = heroPos.AddComponent<HeroPosScript>();
+		main.HeroPos.poslist = new GameObject[30];
+		for (int i = 0; i < 30; i++)
+		{
+			GameObject h = Obj("Hero" + (i + 1), heroPos.transform);
+			h.transform.localPosition = new Vector3(-60 + 20 * (i % 6), -40 - 4 * (i / 6), 0);
+			h.AddComponent<SpriteRenderer>();
+			h.AddComponent<HeroPrefabScript>().mainScript = h.AddComponent<HeroMainScript>();
+			h.SetActive(false);
+			main.HeroPos.poslist[i] = h;
+		}
+		Heroines(fmc);
+		Player();
+	}
+
+	static SpriteRenderer[] Renderers(GameObject parent, string name, int n)
+	{
+		return Enumerable.Range(0, n).Select(i => Obj(name + "_" + i, parent.transform).AddComponent<SpriteRenderer>()).ToArray();
+	}
+
+	/// しばらくすると消えるエフェクトのプレハブ
+	static GameObject Effect(string name, float seconds)
+	{
+		GameObject e = new GameObject(name, typeof(SpriteRenderer));
+		ParticleSystem ps = e.AddComponent<ParticleSystem>();
+		ps.duration = seconds;
+		ParticleAutoDestroy d = e.AddComponent<ParticleAutoDestroy>();
+		d.PSmain = ps;
+		d.SubPS = new GameObject[0];
+		return Engine.Prefab(e);
+	}
+
+	static GameObject Drop(string name, Type script)
+	{
+		GameObject d = new GameObject(name, typeof(SpriteRenderer));
+		d.AddComponent<Rigidbody2D>().gravityScale = 10;
+		d.AddComponent<BoxCollider2D>().size = new Vector2(8, 8);
+		d.AddComponent(script);
+		return Engine.Prefab(d);
+	}
+
+	static AnimationEvent Ev(float time, string func, int i = 0, string s = null)
+	{
+		return new AnimationEvent { time = time, functionName = func, intParameter = i, stringParameter = s };
+	}
+
+	static GameObject Zako()
+	{
+		GameObject zako = new GameObject("Zako");
+		Rigidbody2D rb = zako.AddComponent<Rigidbody2D>();
+		rb.isKinematic = true;
+		rb.gravityScale = 10;
+		BoxCollider2D col = zako.AddComponent<BoxCollider2D>();
+		col.size = new Vector2(30, 40);
+		col.enabled = false;
+		EnemyZakoMain zm = zako.AddComponent<EnemyZakoMain>();
+		GameObject anim = Obj("anim", zako.transform);
+		zm.mainAnim = anim.AddComponent<Animator>();
+		anim.AddComponent<EnemyZakoAnimControl>().EnemyZakoMainObject = zako;
+		zm.bodySprite = Obj("body", anim.transform).AddComponent<SpriteRenderer>();
+		zm.weaponSprite = Obj("weapon", anim.transform).AddComponent<SpriteRenderer>();
+		zm.FaceSpriteObj = Enumerable.Range(0, 3).Select(i => Obj("face" + i, anim.transform, typeof(SpriteRenderer))).ToArray();
+		EnemyClips(zm.mainAnim, "wait1", "wait2");
+		return Engine.Prefab(zako);
+	}
+
+	static GameObject Boss(string name)
+	{
+		GameObject boss = new GameObject(name);
+		EnemyBossMain bm = boss.AddComponent<EnemyBossMain>();
+		GameObject anim = Obj("anim", boss.transform);
+		bm.mainAnim = anim.AddComponent<Animator>();
+		anim.AddComponent<EnemyBossAnimControl>().EnemyBossMainObject = boss;
+		bm.allSprite = new[] { Obj("body", anim.transform).AddComponent<SpriteRenderer>() };
+		bm.FaceSpriteObj = Enumerable.Range(0, 3).Select(i => Obj("face" + i, anim.transform, typeof(SpriteRenderer))).ToArray();
+		EnemyClips(bm.mainAnim, "wait");
+		return Engine.Prefab(boss);
+	}
+
+	static void EnemyClips(Animator a, params string[] waits)
+	{
+		foreach (string w in waits) a.clips.Add(new AnimationClip(w, 1f, true));
+		a.clips.Add(new AnimationClip("damage", 0.3f, false, Ev(0, "ChangeFace", 1), Ev(0.3f, "ChangeFace", 0)));
+		a.clips.Add(new AnimationClip("dead", 1f, false, Ev(0, "ChangeFace", 2)));
+	}
+}
+
+public static partial class Scenes
+{
+	/// 三人のヒロイン (咲・梓・えりか) とお弁当の道筋、くす玉
+	static void Heroines(FieldMainControl fmc)
+	{
+		GameObject route = Obj("BentoRoute", field.transform);
+		BentoRouteScript rs = route.AddComponent<BentoRouteScript>();
+		Wire(rs);
+		Place(rs.startpos, -90, -35); Place(rs.anotherstartpos, 90, -35); Place(rs.anotherstartpos2, 95, -35);
+		Place(rs.triggerpos, 0, -20); Place(rs.erikapos, -45, -35); Place(rs.sakipos, -25, -35); Place(rs.azusapos, 25, -35);
+		Place(rs.sakibentopos, -25, -10); Place(rs.azusabentopos, 25, -10);
+		fmc.BentoRouteGroup = route;
+
+		HSakiControl saki = Heroine<HSakiControl>("Saki", -25);
+		saki.images = new[] { saki.mainObj.GetComponent<SpriteRenderer>() };
+		saki.UseAnimClip = HeroineClips(saki.mainAnim, "saki", 8);
+		saki.skillAnimClip = Clip(saki.mainAnim, "saki_skill", 1f, false);
+		saki.mainColl = saki.mainObj.AddComponent<BoxCollider2D>();
+		saki.mainColl.isTrigger = true;
+		fmc.MainSakiScript = saki;
+
+		HAzusaControl azusa = Heroine<HAzusaControl>("Azusa", 25);
+		azusa.images = new[] { azusa.mainObj.GetComponent<SpriteRenderer>() };
+		azusa.UseAnimClip = HeroineClips(azusa.mainAnim, "azusa", 8);
+		azusa.skillDefAnimClip = azusa.UseAnimClip[0];
+		azusa.skillAnimClip = Clip(azusa.mainAnim, "azusa_skill", 1f, true);
+		azusa.mainColl = azusa.mainObj.AddComponent<BoxCollider2D>();
+		azusa.mainColl.isTrigger = true;
+		fmc.MainAzusaScript = azusa;
+
+		HErikaControl erika = Heroine<HErikaControl>("Erika", -45);
+		erika.animList = HeroineClips(erika.mainAnim, "erika", 11);
+		erika.skillDefAnimClip = erika.animList[0];
+		erika.skillAnimClip = Clip(erika.mainAnim, "erika_skill", 1f, true);
+		fmc.MainErikaScript = erika;
+
+		GameObject kusudama = Obj("Kusudama", field.transform);
+		KusudamaControl kc = kusudama.AddComponent<KusudamaControl>();
+		kc.mainObj = Obj("mainObj", kusudama.transform, typeof(SpriteRenderer));
+		kc.coinPos = Obj("coinPos", kusudama.transform);
+		kc.mainAnim = kusudama.AddComponent<Animator>();
+		kc.animList = new[] { Clip(kc.mainAnim, "kusudama", 2f, false, (1.5f, "KusudamaEnd")) };
+		kusudama.SetActive(false);
+	}
+
+	static void Place(GameObject go, float x, float y) { go.transform.localPosition = new Vector3(x, y, 0); }
+
+	static T Heroine<T>(string name, float x) where T : MonoBehaviour
+	{
+		GameObject root = Obj(name, field.transform);
+		T h = root.AddComponent<T>();
+		GameObject body = Obj("mainObj", root.transform, typeof(SpriteRenderer));
+		body.transform.localPosition = new Vector3(x, -35, 0);
+		Animator anim = body.AddComponent<Animator>();
+		typeof(T).GetField("mainObj").SetValue(h, body);
+		typeof(T).GetField("mainAnim").SetValue(h, anim);
+		typeof(T).GetField("skillOnOffObj").SetValue(h, new[] { Obj("skillEffect", body.transform) });
+		((GameObject[])typeof(T).GetField("skillOnOffObj").GetValue(h))[0].SetActive(false);
+		return h;
+	}
+
+	static AnimationClip[] HeroineClips(Animator anim, string name, int n)
+	{
+		return Enumerable.Range(0, n).Select(i => Clip(anim, name + i, 1f, i == 0)).ToArray();
+	}
+
+	/// 主人公: 通常の姿、原点回帰の演出、スキル 1〜6 の演出
+	static void Player()
+	{
+		GameObject player = Obj("Player", field.transform);
+		player.transform.localPosition = new Vector3(0, -35, 0);
+		PlayerMainControl pc = player.AddComponent<PlayerMainControl>();
+		Wire(pc);
+		foreach (GameObject o in new[] { pc.prestageObj, pc.skill1Obj, pc.skill2Obj, pc.skill3Obj, pc.skill4Obj, pc.skill5Obj, pc.skill6Obj }) o.SetActive(false);
+		// 原点回帰の演出が終わると MainGameControl.EndPreStage (アニメーションイベントの中継)
+		Relay(pc.prestageObj, game, 3f, (2.9f, 0, "EndPreStage"));
+		skillMain = Obj("SkillMain", player.transform).AddComponent<SkillMainControl>();
+		skillMain.PlayerScript = pc;
+		// スキル 1: 咲の攻撃。ダメージ、終わり、演出の終わり
+		Relay(pc.skill1Obj, skillMain.gameObject, 1.5f, (0.6f, 0, "SKill1DamageFunc"), (1.0f, 1, "SKill1DamageEnd"), (1.4f, 2, "Skill1AnimEnd"));
+		skillMain.SakiScript = field.transform.Find("Saki").GetComponent<HSakiControl>();
+		skillMain.AzusaScript = field.transform.Find("Azusa").GetComponent<HAzusaControl>();
+		skillMain.ErikaScript = field.transform.Find("Erika").GetComponent<HErikaControl>();
+	}
+
+	static SkillMainControl skillMain;
+
+	/// AnimFuncScript: クリップのイベント AnimFunc(n) を targetObj の sendFunc / sendFunc2 / sendFunc3 へ送る
+	static void Relay(GameObject go, GameObject target, float length, params (float time, int type, string func)[] events)
+	{
+		AnimFuncScript relay = go.AddComponent<AnimFuncScript>();
+		relay.targetObj = target;
+		foreach (var e in events)
+			typeof(AnimFuncScript).GetField(e.type == 0 ? "sendFunc" : "sendFunc" + (e.type + 1)).SetValue(relay, e.func);
+		Animator anim = go.AddComponent<Animator>();
+		anim.clips.Add(new AnimationClip(go.name, length, false, events.Select(e => Ev(e.time, "AnimFunc", e.type)).ToArray()));
+	}
+}

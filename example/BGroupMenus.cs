@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// シーン BGroup のメニュー: 下のタブとその項目、ポップアップ、上のメニュー (設定、ミッション、クラウドセーブ…)
+public static partial class Scenes
+{
+	static void Menus()
+	{
+		GameObject go = Panel("UnderMenu", ui.transform);
+		UnderMenuMain um = go.AddComponent<UnderMenuMain>();
+		string[] tabs = { "Player", "Hero", "Artifact", "Gem" };
+		um.UIScrollObj = tabs.Select(t => Panel(t + "Menu", go.transform, false)).ToArray();
+		um.ScrollMainBoard = um.UIScrollObj.Select(t => Panel("ScrollMainBoard", t.transform)).ToArray();
+		um.UIPlusObj = tabs.Select(t => { GameObject p = Panel(t + "Plus", go.transform, false); Wire(p.AddComponent<MenuUIOtherView>()); return p; }).ToArray();
+		um.btnSprite = Sprites("btn", 4);
+		um.moneySprite = Sprites("money", 3);
+		GameObject neu = new GameObject("New", typeof(RectTransform));
+		neu.AddComponent<NewUIBase>();
+		Label("label", neu.transform, "NEW");
+		um.NewObj = Engine.Prefab(neu);
+		um.UIPlayerBase = Item<MenuUIBase>("UIPlayerBase");
+		um.UISkillBase = Item<MenuUIBase>("UISkillBase");
+		um.UIPreStageBase = Item<MenuUIBase>("UIPreStageBase");
+		um.UIPreStageBase.GetComponent<MenuUIBase>().updText.gameObject.AddComponent<BitmapFontScaler>().FontScale = 22;
+		um.UIHeroBase = Item<MenuUIHeroBase>("UIHeroBase");
+		um.UIArtifcatBuy = Item<MenuUIArtifactBase>("UIArtifcatBuy");
+		um.UIArtifcatBase = Item<MenuUIArtifactBase>("UIArtifcatBase");
+		um.UIDiaSkillBase = Item<MenuUIDiaSkillBase>("UIDiaSkillBase");
+		um.UIDiaBase = Item<MenuUIDiaBase>("UIDiaBase");
+
+		GameObject bar = Panel("UnderBtn", ui.transform);
+		UnderBtnScript ub = bar.AddComponent<UnderBtnScript>();
+		string[] procs = { "ViewPlayerMenuUI", "ViewHeroMenuUI", "ViewArtifactMenuUI", "ViewGemMenuUI" };
+		string[] labels = { "プレイヤー", "仲間", "心得", "ショップ" };
+		ub.btnObj = tabs.Select((t, i) =>
+		{
+			GameObject b = Button(t + "Btn", bar.transform, labels[i], um);
+			BtnScript bs = b.AddComponent<BtnScript>();
+			bs.BtnSprite = Sprites(t + "Btn", 2);
+			bs.BtnProcNum = i;
+			bs.BtnProcName = procs[i];
+			Place(b, -450 + 300 * i, -900);
+			return b;
+		}).ToArray();
+		Tutorial(ub);
+
+		GameObject pop = Panel("Popup", ui.transform);
+		PopupUIMain pm = pop.AddComponent<PopupUIMain>();
+		pm.PopUpAllBase = Panel("PopUpAllBase", pop.transform, false);
+		pm.PopUpGroup = Panel("PopUpGroup", pm.PopUpAllBase.transform).transform;
+		pm.PlayerBase = Popup<PopPlayerBase>("PlayerBase", pm.PopUpGroup);
+		pm.PSkillBase = Popup<PopPSkillBase>("PSkillBase", pm.PopUpGroup);
+		pm.HeroBase = Popup<PopHeroBase>("HeroBase", pm.PopUpGroup);
+		PopHeroBase ph = pm.HeroBase.GetComponent<PopHeroBase>();
+		ph.skillobj = Enumerable.Range(0, 8).Select(i =>
+		{
+			GameObject s = Panel("skill" + (i + 1), ph.skillparent.transform);
+			Wire(s.AddComponent<PopHSkillBase>());
+			return s;
+		}).ToArray();
+		pm.HSkillBase = Popup<PopHSkillBase>("HSkillBase", pm.PopUpGroup);
+		pm.ArtifactBase = Popup<PopArtifactBase>("ArtifactBase", pm.PopUpGroup);
+		pm.PreStageBase = Popup<PopPreStageBase>("PreStageBase", pm.PopUpGroup);
+		pm.HReviveBase = Popup<PopHeroRevive>("HReviveBase", pm.PopUpGroup);
+		pm.DiaBuyBase = Popup<PopDiaBuy>("DiaBuyBase", pm.PopUpGroup);
+		pm.PreStageInfoBase = Panel("PreStageInfoBase", pm.PopUpGroup, false);
+		Label("text", pm.PreStageInfoBase.transform, "原点回帰：ステージと仲間をリセットしてグリットを獲得します（レベル600から）");
+		pm.DiaSkillBase = Popup<PopPSkillBase>("DiaSkillBase", pm.PopUpGroup);
+		pm.FairyBase = Popup<PopFairyBase>("FairyBase", pm.PopUpGroup);
+	}
+
+	/// 下メニューの項目のプレハブ (スクリプトと、そのフィールド名の子オブジェクト)
+	static GameObject Item<T>(string name) where T : MonoBehaviour
+	{
+		GameObject item = new GameObject(name, typeof(RectTransform));
+		((RectTransform)item.transform).sizeDelta = new Vector2(560, 110);
+		T script = item.AddComponent<T>();
+		MenuUIHeroBase hero = script as MenuUIHeroBase;
+		if (hero != null)
+		{
+			GameObject icon = new GameObject("iconObj", typeof(RectTransform));
+			Wire(icon.AddComponent<MenuUIMiniSkillIcon>());
+			hero.iconObj = Engine.Prefab(icon);
+			hero.deathTime = Label("deathTime", item.transform).gameObject;
+			hero.deathTime.SetActive(false);
+			hero.deathObjs = new[] { Panel("deathCover", item.transform, false) };
+			hero.BgImg = new Image[0];
+		}
+		MenuUIArtifactBase art = script as MenuUIArtifactBase;
+		if (art != null) art.btnImages = new Image[0];
+		Wire(script);
+		return Engine.Prefab(item);
+	}
+
+	static GameObject Popup<T>(string name, Transform parent) where T : MonoBehaviour
+	{
+		GameObject p = Panel(name, parent);
+		Wire(p.AddComponent<T>());
+		p.SetActive(false);
+		return p;
+	}
+
+	/// 上のメニュー: TopUIMain の画面と、上のボタン
+	static void Top()
+	{
+		GameObject go = Panel("TopUI", ui.transform);
+		TopUIMain tm = go.AddComponent<TopUIMain>();
+		tm.TopUIAllBase = Panel("TopUIAllBase", go.transform, false);
+		tm.TopUIGroup = Panel("TopUIGroup", tm.TopUIAllBase.transform).transform;
+		Transform g = tm.TopUIGroup;
+
+		tm.TopSetting = Popup<TopSetting>("TopSetting", g);
+		foreach (string b in new[] { "BGM", "SE", "SAVE", "STATISTICS", "HELP", "CREDIT", "TITLE", "RATE", "GENSAKU" })
+			Button(b, tm.TopSetting.transform, b);
+
+		tm.TopAchievement = Panel("TopAchievement", g, false);
+		TopAchievement ach = tm.TopAchievement.AddComponent<TopAchievement>();
+		GameObject row = new GameObject("Mission", typeof(RectTransform));
+		((RectTransform)row.transform).sizeDelta = new Vector2(560, 110);
+		TopUIAchievementBase rb = row.AddComponent<TopUIAchievementBase>();
+		rb.starObj = Enumerable.Range(0, 5).Select(i => Panel("star" + i, row.transform, false)).ToArray();
+		rb.bg_base = new[] { Panel("bg_base", row.transform) };
+		rb.bg_clear = new[] { Panel("bg_clear", row.transform, false) };
+		Wire(rb);
+		ach.ScrollPrefab = Engine.Prefab(row);
+		ach.BtnSprite = Sprites("missionBtn", 3);
+		Wire(ach);
+
+		tm.TopCloudSave = Popup<TopCloudSaveBase>("TopCloudSave", g);
+		tm.TopCloudSaveA = Popup<ATopCloudSaveBase>("TopCloudSaveA", g);
+		tm.TopCloudSaveI = Popup<ITopCloudSaveBase>("TopCloudSaveI", g);
+		tm.TopFairy = Popup<TopFairyBase>("TopFairy", g);
+		tm.TopiOSWait = Panel("TopiOSWait", g, false);
+		Label("text", tm.TopiOSWait.transform, "通信中…");
+		tm.TopCredit = Popup<TopCreditBase>("TopCredit", g);
+		tm.TopHelp = Popup<TopHelpBase>("TopHelp", g);
+		tm.TopStatistics = Popup<TopStatisticsBase>("TopStatistics", g);
+
+		GameObject bar = Panel("TopBtn", ui.transform);
+		TopBtnScript tb = bar.AddComponent<TopBtnScript>();
+		tb.btnObj = new[] { Button("Mission", bar.transform, "ミッション", tm), Button("MissionClear", bar.transform, "ミッション！", tm, false) };
+		Button("Setting", bar.transform, "設定", tm);
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+//仲間の配置（heroID-1 の順）
+public class HeroPosScript : MonoBehaviour {
+
+	public GameObject[] poslist;
+}

@@ -1,0 +1,91 @@
+// Stand-in for Prime31's Google Play billing plug-in (GoogleIAB and GoogleIABManager's events). There is no store here:
+// queryInventory lists every product asked for, with its price string (prices[sku], else defaultPrice); every purchase
+// answers unpaid (purchaseFailedEvent). Only a test may make one purchase pay, with GoogleIAB.payNextPurchaseForTest().
+// Answers come on a later frame, from the manager's object, as the plug-in's do.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Prime31
+{
+	public class GoogleSkuInfo
+	{
+		public string productId;
+		public string price;
+	}
+
+	public class GooglePurchase
+	{
+		public string productId;
+		public string orderId;
+	}
+
+	public static class GoogleIAB
+	{
+		public static Dictionary<string, string> prices = new Dictionary<string, string>();	// sku → 価格 (ストアの登録)
+		public static string defaultPrice = "¥120";
+		static bool payNext;
+
+		public static void queryInventory(string[] skus)
+		{
+			List<GoogleSkuInfo> list = new List<GoogleSkuInfo>();
+			foreach (string sku in skus)
+			{
+				string price;
+				list.Add(new GoogleSkuInfo { productId = sku, price = prices.TryGetValue(sku, out price) ? price : defaultPrice });
+			}
+			GoogleIABManager.Later(() => GoogleIABManager.QueryInventorySucceeded(new List<GooglePurchase>(), list));
+		}
+
+		public static void purchaseProduct(string sku)
+		{
+			bool pay = payNext;
+			payNext = false;
+			Debug.Log("GoogleIAB: purchase " + sku + (pay ? " (paid by a test)" : " (unpaid)"));
+			if (pay) GoogleIABManager.Later(() => GoogleIABManager.PurchaseSucceeded(new GooglePurchase { productId = sku, orderId = Guid.NewGuid().ToString("N") }));
+			else GoogleIABManager.Later(() => GoogleIABManager.PurchaseFailed("unpaid", 1));
+		}
+
+		// テスト専用: 次の購入一回を支払い済みとして答える
+		public static void payNextPurchaseForTest()
+		{
+			payNext = true;
+		}
+	}
+
+	public class GoogleIABManager : MonoBehaviour
+	{
+		public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
+		public static event Action<GooglePurchase> purchaseSucceededEvent;
+		public static event Action<string, int> purchaseFailedEvent;	// (error, response)
+
+		static GoogleIABManager instance;
+		readonly List<Action> answers = new List<Action>();
+
+		internal static void Later(Action answer)
+		{
+			if (instance == null) instance = new GameObject("GoogleIABManager").AddComponent<GoogleIABManager>();
+			instance.answers.Add(answer);
+		}
+
+		void Update()
+		{
+			List<Action> now = new List<Action>(answers);
+			answers.Clear();
+			foreach (Action a in now) a();
+		}
+
+		internal static void QueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
+		{
+			if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(purchases, skus);
+		}
+		internal static void PurchaseSucceeded(GooglePurchase purchase)
+		{
+			if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase);
+		}
+		internal static void PurchaseFailed(string error, int response)
+		{
+			if (purchaseFailedEvent != null) purchaseFailedEvent(error, response);
+		}
+	}
+}
