@@ -27,6 +27,7 @@ public static partial class Scenes
 		Field();
 		MainUi(uiCam.GetComponent<UnityEngine.Camera>());
 		Front();
+		SkillButtons();
 		Menus();
 		Top();
 		Debugging();
@@ -179,104 +180,5 @@ public static partial class Scenes
 		foreach (string w in waits) a.clips.Add(new AnimationClip(w, 1f, true));
 		a.clips.Add(new AnimationClip("damage", 0.3f, false, Ev(0, "ChangeFace", 1), Ev(0.3f, "ChangeFace", 0)));
 		a.clips.Add(new AnimationClip("dead", 1f, false, Ev(0, "ChangeFace", 2)));
-	}
-}
-
-public static partial class Scenes
-{
-	/// 三人のヒロイン (咲・梓・えりか) とお弁当の道筋、くす玉
-	static void Heroines(FieldMainControl fmc)
-	{
-		GameObject route = Obj("BentoRoute", field.transform);
-		BentoRouteScript rs = route.AddComponent<BentoRouteScript>();
-		Wire(rs);
-		Place(rs.startpos, -90, -35); Place(rs.anotherstartpos, 90, -35); Place(rs.anotherstartpos2, 95, -35);
-		Place(rs.triggerpos, 0, -20); Place(rs.erikapos, -45, -35); Place(rs.sakipos, -25, -35); Place(rs.azusapos, 25, -35);
-		Place(rs.sakibentopos, -25, -10); Place(rs.azusabentopos, 25, -10);
-		fmc.BentoRouteGroup = route;
-
-		HSakiControl saki = Heroine<HSakiControl>("Saki", -25);
-		saki.images = new[] { saki.mainObj.GetComponent<SpriteRenderer>() };
-		saki.UseAnimClip = HeroineClips(saki.mainAnim, "saki", 8);
-		saki.skillAnimClip = Clip(saki.mainAnim, "saki_skill", 1f, false);
-		saki.mainColl = saki.mainObj.AddComponent<BoxCollider2D>();
-		saki.mainColl.isTrigger = true;
-		fmc.MainSakiScript = saki;
-
-		HAzusaControl azusa = Heroine<HAzusaControl>("Azusa", 25);
-		azusa.images = new[] { azusa.mainObj.GetComponent<SpriteRenderer>() };
-		azusa.UseAnimClip = HeroineClips(azusa.mainAnim, "azusa", 8);
-		azusa.skillDefAnimClip = azusa.UseAnimClip[0];
-		azusa.skillAnimClip = Clip(azusa.mainAnim, "azusa_skill", 1f, true);
-		azusa.mainColl = azusa.mainObj.AddComponent<BoxCollider2D>();
-		azusa.mainColl.isTrigger = true;
-		fmc.MainAzusaScript = azusa;
-
-		HErikaControl erika = Heroine<HErikaControl>("Erika", -45);
-		erika.animList = HeroineClips(erika.mainAnim, "erika", 11);
-		erika.skillDefAnimClip = erika.animList[0];
-		erika.skillAnimClip = Clip(erika.mainAnim, "erika_skill", 1f, true);
-		fmc.MainErikaScript = erika;
-
-		GameObject kusudama = Obj("Kusudama", field.transform);
-		KusudamaControl kc = kusudama.AddComponent<KusudamaControl>();
-		kc.mainObj = Obj("mainObj", kusudama.transform, typeof(SpriteRenderer));
-		kc.coinPos = Obj("coinPos", kusudama.transform);
-		kc.mainAnim = kusudama.AddComponent<Animator>();
-		kc.animList = new[] { Clip(kc.mainAnim, "kusudama", 2f, false, (1.5f, "KusudamaEnd")) };
-		kusudama.SetActive(false);
-	}
-
-	static void Place(GameObject go, float x, float y) { go.transform.localPosition = new Vector3(x, y, 0); }
-
-	static T Heroine<T>(string name, float x) where T : MonoBehaviour
-	{
-		GameObject root = Obj(name, field.transform);
-		T h = root.AddComponent<T>();
-		GameObject body = Obj("mainObj", root.transform, typeof(SpriteRenderer));
-		body.transform.localPosition = new Vector3(x, -35, 0);
-		Animator anim = body.AddComponent<Animator>();
-		typeof(T).GetField("mainObj").SetValue(h, body);
-		typeof(T).GetField("mainAnim").SetValue(h, anim);
-		typeof(T).GetField("skillOnOffObj").SetValue(h, new[] { Obj("skillEffect", body.transform) });
-		((GameObject[])typeof(T).GetField("skillOnOffObj").GetValue(h))[0].SetActive(false);
-		return h;
-	}
-
-	static AnimationClip[] HeroineClips(Animator anim, string name, int n)
-	{
-		return Enumerable.Range(0, n).Select(i => Clip(anim, name + i, 1f, i == 0)).ToArray();
-	}
-
-	/// 主人公: 通常の姿、原点回帰の演出、スキル 1〜6 の演出
-	static void Player()
-	{
-		GameObject player = Obj("Player", field.transform);
-		player.transform.localPosition = new Vector3(0, -35, 0);
-		PlayerMainControl pc = player.AddComponent<PlayerMainControl>();
-		Wire(pc);
-		foreach (GameObject o in new[] { pc.prestageObj, pc.skill1Obj, pc.skill2Obj, pc.skill3Obj, pc.skill4Obj, pc.skill5Obj, pc.skill6Obj }) o.SetActive(false);
-		// 原点回帰の演出が終わると MainGameControl.EndPreStage (アニメーションイベントの中継)
-		Relay(pc.prestageObj, game, 3f, (2.9f, 0, "EndPreStage"));
-		skillMain = Obj("SkillMain", player.transform).AddComponent<SkillMainControl>();
-		skillMain.PlayerScript = pc;
-		// スキル 1: 咲の攻撃。ダメージ、終わり、演出の終わり
-		Relay(pc.skill1Obj, skillMain.gameObject, 1.5f, (0.6f, 0, "SKill1DamageFunc"), (1.0f, 1, "SKill1DamageEnd"), (1.4f, 2, "Skill1AnimEnd"));
-		skillMain.SakiScript = field.transform.Find("Saki").GetComponent<HSakiControl>();
-		skillMain.AzusaScript = field.transform.Find("Azusa").GetComponent<HAzusaControl>();
-		skillMain.ErikaScript = field.transform.Find("Erika").GetComponent<HErikaControl>();
-	}
-
-	static SkillMainControl skillMain;
-
-	/// AnimFuncScript: クリップのイベント AnimFunc(n) を targetObj の sendFunc / sendFunc2 / sendFunc3 へ送る
-	static void Relay(GameObject go, GameObject target, float length, params (float time, int type, string func)[] events)
-	{
-		AnimFuncScript relay = go.AddComponent<AnimFuncScript>();
-		relay.targetObj = target;
-		foreach (var e in events)
-			typeof(AnimFuncScript).GetField(e.type == 0 ? "sendFunc" : "sendFunc" + (e.type + 1)).SetValue(relay, e.func);
-		Animator anim = go.AddComponent<Animator>();
-		anim.clips.Add(new AnimationClip(go.name, length, false, events.Select(e => Ev(e.time, "AnimFunc", e.type)).ToArray()));
 	}
 }

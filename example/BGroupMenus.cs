@@ -102,46 +102,4 @@ public static partial class Scenes
 		p.SetActive(false);
 		return p;
 	}
-
-	/// 上のメニュー: TopUIMain の画面と、上のボタン
-	static void Top()
-	{
-		GameObject go = Panel("TopUI", ui.transform);
-		TopUIMain tm = go.AddComponent<TopUIMain>();
-		tm.TopUIAllBase = Panel("TopUIAllBase", go.transform, false);
-		tm.TopUIGroup = Panel("TopUIGroup", tm.TopUIAllBase.transform).transform;
-		Transform g = tm.TopUIGroup;
-
-		tm.TopSetting = Popup<TopSetting>("TopSetting", g);
-		foreach (string b in new[] { "BGM", "SE", "SAVE", "STATISTICS", "HELP", "CREDIT", "TITLE", "RATE", "GENSAKU" })
-			Button(b, tm.TopSetting.transform, b);
-
-		tm.TopAchievement = Panel("TopAchievement", g, false);
-		TopAchievement ach = tm.TopAchievement.AddComponent<TopAchievement>();
-		GameObject row = new GameObject("Mission", typeof(RectTransform));
-		((RectTransform)row.transform).sizeDelta = new Vector2(560, 110);
-		TopUIAchievementBase rb = row.AddComponent<TopUIAchievementBase>();
-		rb.starObj = Enumerable.Range(0, 5).Select(i => Panel("star" + i, row.transform, false)).ToArray();
-		rb.bg_base = new[] { Panel("bg_base", row.transform) };
-		rb.bg_clear = new[] { Panel("bg_clear", row.transform, false) };
-		Wire(rb);
-		ach.ScrollPrefab = Engine.Prefab(row);
-		ach.BtnSprite = Sprites("missionBtn", 3);
-		Wire(ach);
-
-		tm.TopCloudSave = Popup<TopCloudSaveBase>("TopCloudSave", g);
-		tm.TopCloudSaveA = Popup<ATopCloudSaveBase>("TopCloudSaveA", g);
-		tm.TopCloudSaveI = Popup<ITopCloudSaveBase>("TopCloudSaveI", g);
-		tm.TopFairy = Popup<TopFairyBase>("TopFairy", g);
-		tm.TopiOSWait = Panel("TopiOSWait", g, false);
-		Label("text", tm.TopiOSWait.transform, "通信中…");
-		tm.TopCredit = Popup<TopCreditBase>("TopCredit", g);
-		tm.TopHelp = Popup<TopHelpBase>("TopHelp", g);
-		tm.TopStatistics = Popup<TopStatisticsBase>("TopStatistics", g);
-
-		GameObject bar = Panel("TopBtn", ui.transform);
-		TopBtnScript tb = bar.AddComponent<TopBtnScript>();
-		tb.btnObj = new[] { Button("Mission", bar.transform, "ミッション", tm), Button("MissionClear", bar.transform, "ミッション！", tm, false) };
-		Button("Setting", bar.transform, "設定", tm);
-	}
 }

@@ -128,18 +128,6 @@ public static partial class Scenes
 			typeof(CutInEffectControl).GetField(n + "CutIn").SetValue(c, CutIn(n + "CutIn", ce.transform, null));
 			typeof(CutInEffectControl).GetField(n + "CutInUI").SetValue(c, CutIn(n + "CutInUI", ce.transform, null));
 		}
-
-		GameObject btns = Panel("SkillBtns", ui.transform);
-		skillMain.skillBtn = new GameObject[6];
-		for (int i = 0; i < 6; i++)
-		{
-			GameObject b = Panel("Skill" + (i + 1), btns.transform, false);
-			SkillBtnControl sb = b.AddComponent<SkillBtnControl>();
-			sb.skillno = i + 1;
-			Wire(sb);
-			Targets[b] = skillMain;
-			skillMain.skillBtn[i] = b;
-		}
 	}
 
 	static void Tutorial(UnderBtnScript under)
@@ -153,28 +141,5 @@ public static partial class Scenes
 			"ボスに負けてしまった…レベルを上げて再挑戦しよう", "お弁当を届けてもらおう", "仲間を雇おう", "仲間が撤退してしまった…" };
 		t.TutoObj = steps.Select((s, i) => { GameObject o = Panel("TutoObj" + i, t.TutoUIGroup); Label("text", o.transform, s); o.SetActive(false); return o; }).ToArray();
 		t.UBtnScript = under;
-	}
-
-	/// デバッグパネル (DebugControl のボタンとスライダー)
-	static void Debugging()
-	{
-		GameObject go = Panel("Debug", ui.transform);
-		DebugControl d = go.AddComponent<DebugControl>();
-		d.baseObj = Panel("baseObj", go.transform);
-		((RectTransform)d.baseObj.transform).sizeDelta = new Vector2(400, 800);
-		Transform b = d.baseObj.transform;
-		d.fpstext = Label("fpstext", b);
-		d.versiontext = Label("versiontext", b);
-		d.dbtextObj = Panel("dbtextObj", b, false);
-		d.dbtexttext = Label("dbtexttext", d.dbtextObj.transform);
-		d.moneySlider = Panel("moneySlider", b, false);
-		Slider ms = d.moneySlider.AddComponent<Slider>();
-		ms.maxValue = 100;
-		d.nowMoneySliderpar = Label("nowMoneySliderpar", b);
-		d.moneyGenerateBtn = Button("moneyGenerateBtn", b, "お金生成", d, false);
-		d.AASlider = Panel("AASlider", b, false);
-		Slider aa = d.AASlider.AddComponent<Slider>();
-		aa.maxValue = 30;
-		d.nowSliderpar = Label("nowSliderpar", b);
 	}
 }

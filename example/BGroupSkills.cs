@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// シーン BGroup のプレイヤーとスキル: 主人公の演出、スキルボタン
+public static partial class Scenes
+{
+	/// 主人公: 通常の姿、原点回帰の演出、スキル 1〜6 の演出
+	static void Player()
+	{
+		GameObject player = Obj("Player", field.transform);
+		player.transform.localPosition = new Vector3(0, -35, 0);
+		PlayerMainControl pc = player.AddComponent<PlayerMainControl>();
+		Wire(pc);
+		foreach (GameObject o in new[] { pc.prestageObj, pc.skill1Obj, pc.skill2Obj, pc.skill3Obj, pc.skill4Obj, pc.skill5Obj, pc.skill6Obj }) o.SetActive(false);
+		// 原点回帰の演出が終わると MainGameControl.EndPreStage (アニメーションイベントの中継)
+		Relay(pc.prestageObj, game, 3f, (2.9f, 0, "EndPreStage"));
+		skillMain = Obj("SkillMain", player.transform).AddComponent<SkillMainControl>();
+		skillMain.PlayerScript = pc;
+		// スキル 1: 咲の攻撃。ダメージ、終わり、演出の終わり
+		Relay(pc.skill1Obj, skillMain.gameObject, 1.5f, (0.6f, 0, "SKill1DamageFunc"), (1.0f, 1, "SKill1DamageEnd"), (1.4f, 2, "Skill1AnimEnd"));
+		skillMain.SakiScript = field.transform.Find("Saki").GetComponent<HSakiControl>();
+		skillMain.AzusaScript = field.transform.Find("Azusa").GetComponent<HAzusaControl>();
+		skillMain.ErikaScript = field.transform.Find("Erika").GetComponent<HErikaControl>();
+	}
+
+	static SkillMainControl skillMain;
+
+	/// スキルボタン 1〜6 (押すと SkillMainControl.SkillUseCheck)
+	static void SkillButtons()
+	{
+		GameObject btns = Panel("SkillBtns", ui.transform);
+		skillMain.skillBtn = new GameObject[6];
+		for (int i = 0; i < 6; i++)
+		{
+			GameObject b = Panel("Skill" + (i + 1), btns.transform, false);
+			SkillBtnControl sb = b.AddComponent<SkillBtnControl>();
+			sb.skillno = i + 1;
+			Wire(sb);
+			Targets[b] = skillMain;
+			skillMain.skillBtn[i] = b;
+		}
+	}
+
+	/// AnimFuncScript: クリップのイベント AnimFunc(n) を targetObj の sendFunc / sendFunc2 / sendFunc3 へ送る
+	static void Relay(GameObject go, GameObject target, float length, params (float time, int type, string func)[] events)
+	{
+		AnimFuncScript relay = go.AddComponent<AnimFuncScript>();
+		relay.targetObj = target;
+		foreach (var e in events)
+			typeof(AnimFuncScript).GetField(e.type == 0 ? "sendFunc" : "sendFunc" + (e.type + 1)).SetValue(relay, e.func);
+		Animator anim = go.AddComponent<Animator>();
+		anim.clips.Add(new AnimationClip(go.name, length, false, events.Select(e => Ev(e.time, "AnimFunc", e.type)).ToArray()));
+	}
+}
