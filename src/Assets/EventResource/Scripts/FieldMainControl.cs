@@ -49,6 +49,15 @@ public class FieldMainControl : MonoBehaviour {
 				TouchPickUp(tpos);
 			}
 		}
+
+		//放置中に貯まったバッジ（復帰時に計算される）を落とす
+		if(MainGameControl.self.settingData.leaveCoin > new BigCalNum(0, 0)){
+			BigCalNum num = MainGameControl.self.settingData.leaveCoin.division(new BigCalNum(5d, 0));
+			for(int i = 0; i < 5; i++){
+				CreateCoin(num, WaveControl.self.EnemyPos);
+			}
+			MainGameControl.self.settingData.leaveCoin = new BigCalNum(0, 0);
+		}
 	}
 
 	void TouchPickUp(Vector3 tpos){
