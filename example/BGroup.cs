@@ -11,6 +11,8 @@ public static partial class Scenes
 	public static Vector3 FieldTouchPoint() { return UnityEngine.Camera.main.WorldToScreenPoint(new Vector3(0, -30, 0)); }
 
 	static GameObject game, field, ui;
+	// レイヤー: 仲間のトリガーはお弁当箱とだけ当たる (Unity のレイヤー衝突マトリクスの代わり)
+	const int DropLayer = 8, EnemyLayer = 9, HeroineLayer = 10, BentoLayer = 11;
 	static MainGameControl main;
 
 	static void BGroup()
@@ -109,6 +111,7 @@ public static partial class Scenes
 		}
 		Heroines(fmc);
 		Player();
+		foreach (int layer in new[] { 0, DropLayer, EnemyLayer, HeroineLayer }) Physics2D.IgnoreLayerCollision(HeroineLayer, layer);
 	}
 
 	static SpriteRenderer[] Renderers(GameObject parent, string name, int n)
@@ -134,6 +137,7 @@ public static partial class Scenes
 		d.AddComponent<Rigidbody2D>().gravityScale = 10;
 		d.AddComponent<BoxCollider2D>().size = new Vector2(8, 8);
 		d.AddComponent(script);
+		d.layer = DropLayer;
 		return Engine.Prefab(d);
 	}
 
@@ -159,6 +163,7 @@ public static partial class Scenes
 		zm.weaponSprite = Obj("weapon", anim.transform).AddComponent<SpriteRenderer>();
 		zm.FaceSpriteObj = Enumerable.Range(0, 3).Select(i => Obj("face" + i, anim.transform, typeof(SpriteRenderer))).ToArray();
 		EnemyClips(zm.mainAnim, "wait1", "wait2");
+		zako.layer = EnemyLayer;
 		return Engine.Prefab(zako);
 	}
 
@@ -172,6 +177,7 @@ public static partial class Scenes
 		bm.allSprite = new[] { Obj("body", anim.transform).AddComponent<SpriteRenderer>() };
 		bm.FaceSpriteObj = Enumerable.Range(0, 3).Select(i => Obj("face" + i, anim.transform, typeof(SpriteRenderer))).ToArray();
 		EnemyClips(bm.mainAnim, "wait");
+		boss.layer = EnemyLayer;
 		return Engine.Prefab(boss);
 	}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -70,18 +71,33 @@ public static partial class Scenes
 		Label("text", pm.PreStageInfoBase.transform, "原点回帰：ステージと仲間をリセットしてグリットを獲得します（レベル600から）");
 		pm.DiaSkillBase = Popup<PopPSkillBase>("DiaSkillBase", pm.PopUpGroup);
 		pm.FairyBase = Popup<PopFairyBase>("FairyBase", pm.PopUpGroup);
+		// 閉じるボタン (押すと親の CloseProc、無いものは PopupUIMain.ClosePopUp)
+		foreach (Transform p in pm.PopUpGroup.Cast<Transform>().ToList())
+			Button("Close", p, "閉じる");
 	}
 
-	/// 下メニューの項目のプレハブ (スクリプトと、そのフィールド名の子オブジェクト)
+	/// 下メニューの項目のプレハブ (スクリプトと、そのフィールド名の子オブジェクト)。
+	/// ×10 / ×100 のボタン btn10 / btn100 (画像と価格が子) は長押しか連打で出る
 	static GameObject Item<T>(string name) where T : MonoBehaviour
 	{
 		GameObject item = new GameObject(name, typeof(RectTransform));
 		((RectTransform)item.transform).sizeDelta = new Vector2(560, 110);
 		T script = item.AddComponent<T>();
+		foreach (string n in new[] { "10", "100" })
+		{
+			FieldInfo btn = typeof(T).GetField("btn" + n);
+			if (btn == null) continue;
+			GameObject b = Panel("btn" + n, item.transform, false);
+			Label("label", b.transform, "×" + n);
+			typeof(T).GetField("btnImage" + n).SetValue(script, Ui<Image>("btnImage" + n, b.transform));
+			typeof(T).GetField("priceText" + n).SetValue(script, Label("priceText" + n, b.transform));
+			btn.SetValue(script, b);
+		}
 		MenuUIHeroBase hero = script as MenuUIHeroBase;
 		if (hero != null)
 		{
 			GameObject icon = new GameObject("iconObj", typeof(RectTransform));
+			((RectTransform)icon.transform).sizeDelta = new Vector2(40, 40);
 			Wire(icon.AddComponent<MenuUIMiniSkillIcon>());
 			hero.iconObj = Engine.Prefab(icon);
 			hero.deathTime = Label("deathTime", item.transform).gameObject;
@@ -90,7 +106,11 @@ public static partial class Scenes
 			hero.BgImg = new Image[0];
 		}
 		MenuUIArtifactBase art = script as MenuUIArtifactBase;
-		if (art != null) art.btnImages = new Image[0];
+		if (art != null)
+		{
+			Wire(art);
+			art.btnImages = new[] { art.btnImage };
+		}
 		Wire(script);
 		return Engine.Prefab(item);
 	}

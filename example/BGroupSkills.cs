@@ -17,6 +17,7 @@ public static partial class Scenes
 		foreach (GameObject o in new[] { pc.prestageObj, pc.skill1Obj, pc.skill2Obj, pc.skill3Obj, pc.skill4Obj, pc.skill5Obj, pc.skill6Obj }) o.SetActive(false);
 		// 原点回帰の演出が終わると MainGameControl.EndPreStage (アニメーションイベントの中継)
 		Relay(pc.prestageObj, game, 3f, (2.9f, 0, "EndPreStage"));
+		pc.prestageObj.AddComponent<EffectAutoHide>().GetComponent<Animator>().clips[0].events.Add(Ev(3f, "DestroyMe"));	// 最後に隠れる (次の原点回帰で頭から)
 		skillMain = Obj("SkillMain", player.transform).AddComponent<SkillMainControl>();
 		skillMain.PlayerScript = pc;
 		// スキル 1: 咲の攻撃。ダメージ、終わり、演出の終わり
@@ -24,6 +25,17 @@ public static partial class Scenes
 		skillMain.SakiScript = field.transform.Find("Saki").GetComponent<HSakiControl>();
 		skillMain.AzusaScript = field.transform.Find("Azusa").GetComponent<HAzusaControl>();
 		skillMain.ErikaScript = field.transform.Find("Erika").GetComponent<HErikaControl>();
+		HeroineSkillEvents(skillMain.SakiScript, skillMain.ErikaScript);
+	}
+
+	/// ヒロインのスキルのクリップのイベント: 咲の一撃の絵の終わり (Skill1DrawFuncEnd、姿の Animator から本人へ中継)、
+	/// えりかの猛攻 (Bポイントスキル 2) の一撃 (GemSkillAttack) と終わり (GemSkillEnd)
+	static void HeroineSkillEvents(HSakiControl saki, HErikaControl erika)
+	{
+		AnimationClip draw = saki.skillAnimClip, attack = erika.animList[9];
+		draw.events.AddRange(RelayEvents(saki.mainAnim.gameObject, saki.gameObject, (draw.length, 0, "Skill1DrawFuncEnd")));
+		attack.events.Add(Ev(attack.length / 2, "GemSkillAttack"));
+		attack.events.Add(Ev(attack.length, "GemSkillEnd"));
 	}
 
 	static SkillMainControl skillMain;
@@ -47,11 +59,15 @@ public static partial class Scenes
 	/// AnimFuncScript: クリップのイベント AnimFunc(n) を targetObj の sendFunc / sendFunc2 / sendFunc3 へ送る
 	static void Relay(GameObject go, GameObject target, float length, params (float time, int type, string func)[] events)
 	{
+		go.AddComponent<Animator>().clips.Add(new AnimationClip(go.name, length, false, RelayEvents(go, target, events)));
+	}
+
+	static AnimationEvent[] RelayEvents(GameObject go, GameObject target, params (float time, int type, string func)[] events)
+	{
 		AnimFuncScript relay = go.AddComponent<AnimFuncScript>();
 		relay.targetObj = target;
 		foreach (var e in events)
 			typeof(AnimFuncScript).GetField(e.type == 0 ? "sendFunc" : "sendFunc" + (e.type + 1)).SetValue(relay, e.func);
-		Animator anim = go.AddComponent<Animator>();
-		anim.clips.Add(new AnimationClip(go.name, length, false, events.Select(e => Ev(e.time, "AnimFunc", e.type)).ToArray()));
+		return events.Select(e => Ev(e.time, "AnimFunc", e.type)).ToArray();
 	}
 }

@@ -141,5 +141,6 @@ public static partial class Scenes
 			"ボスに負けてしまった…レベルを上げて再挑戦しよう", "お弁当を届けてもらおう", "仲間を雇おう", "仲間が撤退してしまった…" };
 		t.TutoObj = steps.Select((s, i) => { GameObject o = Panel("TutoObj" + i, t.TutoUIGroup); Label("text", o.transform, s); o.SetActive(false); return o; }).ToArray();
 		t.UBtnScript = under;
+		Button("Close", t.TutoUIAllBase.transform, "閉じる");	// 押すと TutorialControl.CloseTutoUI
 	}
 }

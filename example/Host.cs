@@ -36,7 +36,7 @@ public class Host
 		Application.streamingAssetsPath = streaming;
 		Application.persistentDataPath = DataFolder;
 		Engine.Clear();
-		Engine.SceneLoader = Scenes.Build;
+		Engine.SceneLoader = s => { Scenes.Build(s); Engine.Broadcast("OnApplicationPause", false); };	// Unity もシーンの開始時に OnApplicationPause(false) を送る
 		Scenes.Build("Title");
 		Engine.Frame();
 	}
@@ -71,10 +71,12 @@ public class Host
 				case "tap": Tap(w.Length > 1 ? w[1] : null); break;
 				case "click": Click(w); break;
 				case "show": Console.Write(Show(w.Length > 1 ? w[1] : null)); break;
+				case "type": Need(w[1]).GetComponent<InputField>().text = string.Join(" ", w.Skip(2)); break;
+				case "slide": Slide(w[1], float.Parse(w[2], CultureInfo.InvariantCulture)); break;
 				case "pause": Engine.Broadcast("OnApplicationPause", true); paused = true; break;
 				case "resume": paused = false; Engine.Broadcast("OnApplicationPause", false); Engine.Frame(); break;
 				case "quit": Engine.Broadcast("OnApplicationQuit"); Quit = true; break;
-				default: Console.WriteLine("error: unknown command '" + w[0] + "' (wait, tap, click, show, pause, resume, quit)"); break;
+				default: Console.WriteLine("error: unknown command '" + w[0] + "' (wait, tap, click, type, slide, show, pause, resume, quit)"); break;
 			}
 		}
 		catch (Exception e)
@@ -134,6 +136,15 @@ public class Host
 			return;
 		}
 		throw new ArgumentException("no " + (comp ?? "script") + "." + method + " for " + w[1]);
+	}
+
+	/// スライダーをその値まで動かす (Slider.value、範囲の中に収まる)
+	void Slide(string path, float value)
+	{
+		GameObject go = Need(path);
+		if (!go.activeInHierarchy) throw new InvalidOperationException(path + " is not on the screen");
+		go.GetComponent<Slider>().value = value;
+		Engine.Frame();
 	}
 
 	static object Arg(string s, Type t)

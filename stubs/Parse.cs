@@ -141,13 +141,14 @@ namespace Parse {
 
 	public class ParseUser : ParseObject {
 		private static ParseUser currentUser;
+		private static string currentFolder;	// ログインした保存先 (別のフォルダでは未ログイン)
 		internal string password;
 
 		public ParseUser () : base("_User") {
 		}
 
 		public static ParseUser CurrentUser {
-			get { return currentUser; }
+			get { return currentFolder == ParseClient.Folder ? currentUser : null; }
 		}
 
 		public string Username {
@@ -176,6 +177,7 @@ namespace Parse {
 					data["createdAt"] = createdAt;
 					ParseClient.Write(dir, className, ObjectId, data);
 					currentUser = this;
+					currentFolder = dir;
 				}
 			});
 		}
@@ -191,6 +193,7 @@ namespace Parse {
 					ParseUser user = (ParseUser) FromJson("_User", data);
 					user.password = password;
 					currentUser = user;
+					currentFolder = dir;
 					return user;
 				}
 			});

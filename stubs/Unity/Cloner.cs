@@ -33,6 +33,7 @@ namespace UnityEngine
 		static GameObject Copy(GameObject src, Transform parent, Dictionary<Object, Object> map)
 		{
 			GameObject go = new GameObject(src.name);
+			go.layer = src.layer;
 			if (src.transform is RectTransform) go.AddComponent<RectTransform>();
 			map[src] = go;
 			map[src.transform] = go.transform;

@@ -50,6 +50,7 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool asset;		// プレハブ (シーンの外)
 		bool active = true;
+		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] types)

@@ -1,6 +1,7 @@
 // Stand-in for Unity's 2D physics, only as far as the game's scripts need it: dynamic Rigidbody2D fall with
 // gravity and bounce on (or rest upon) static box colliders, getting OnCollisionEnter2D; overlapping colliders where
-// one is a trigger get OnTriggerEnter2D. Axis-aligned boxes only.
+// one is a trigger and one has a Rigidbody2D get OnTriggerEnter2D. Messages go to the collider's object and to its
+// Rigidbody2D's object; layers that ignore each other (IgnoreLayerCollision) take no part. Axis-aligned boxes only.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,8 +41,27 @@ namespace UnityEngine
 		public Collider2D collider;
 	}
 
-	internal static class Physics2D
+	public static class Physics2D
 	{
+		static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			if (ignore) { ignored.Add((layer1, layer2)); ignored.Add((layer2, layer1)); }
+			else { ignored.Remove((layer1, layer2)); ignored.Remove((layer2, layer1)); }
+		}
+		static bool Ignored(Collider2D a, Collider2D b) { return ignored.Contains((a.gameObject.layer, b.gameObject.layer)); }
+
+		/// コライダーが付いている Rigidbody2D (自分か親のもの)
+		static Rigidbody2D Body(Collider2D c)
+		{
+			for (Transform t = c.transform; t != null; t = t.parent)
+			{
+				Rigidbody2D rb = t.gameObject.GetComponent<Rigidbody2D>();
+				if (rb != null) return rb;
+			}
+			return null;
+		}
+
 		const float Gravity = -9.81f, Restitution = 0.4f, RestSpeed = 2f, Skin = 0.05f;
 		static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 		static readonly HashSet<(Collider2D, Collider2D)> overlaps = new HashSet<(Collider2D, Collider2D)>();
@@ -73,7 +93,7 @@ namespace UnityEngine
 				if (mine == null) continue;
 				foreach (Collider2D other in cols)
 				{
-					if (other.gameObject == o || other.isTrigger || Dynamic(other.gameObject) || other.destroyed) continue;
+					if (other.gameObject == o || other.isTrigger || Dynamic(other.gameObject) || other.destroyed || Ignored(mine, other)) continue;
 					if (!mine.enabled || !o.activeInHierarchy || !Dynamic(o)) break;
 					Collide(mine, rb, other);
 				}
@@ -85,11 +105,12 @@ namespace UnityEngine
 				for (int j = i + 1; j < cols.Count; j++)
 				{
 					Collider2D a = cols[i], b = cols[j];
-					if (a.gameObject == b.gameObject || !(a.isTrigger || b.isTrigger) || !Overlap(a, b, 0)) continue;
+					if (a.gameObject == b.gameObject || !(a.isTrigger || b.isTrigger) || Ignored(a, b)
+						|| (Body(a) == null && Body(b) == null) || !Overlap(a, b, 0)) continue;
 					now.Add((a, b));
 					if (overlaps.Contains((a, b))) continue;
-					Send(a.gameObject, "OnTriggerEnter2D", b);
-					Send(b.gameObject, "OnTriggerEnter2D", a);
+					Send(a, "OnTriggerEnter2D", b);
+					Send(b, "OnTriggerEnter2D", a);
 				}
 			overlaps.Clear();
 			overlaps.UnionWith(now);
@@ -118,8 +139,8 @@ namespace UnityEngine
 			}
 			if (contacts.Contains(key)) return;
 			contacts.Add(key);
-			Send(mine.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = other.gameObject, collider = other });
-			Send(other.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = mine.gameObject, collider = mine });
+			Send(mine, "OnCollisionEnter2D", new Collision2D { gameObject = other.gameObject, collider = other });
+			Send(other, "OnCollisionEnter2D", new Collision2D { gameObject = mine.gameObject, collider = mine });
 		}
 
 		static bool Overlap(Collider2D a, Collider2D b, float skin)
@@ -130,10 +151,12 @@ namespace UnityEngine
 			return aMinX < bMaxX + skin && bMinX < aMaxX + skin && aMinY < bMaxY + skin && bMinY < aMaxY + skin;
 		}
 
-		static void Send(GameObject go, string method, object arg)
+		static void Send(Collider2D c, string method, object arg)
 		{
-			foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
-				if (!b.destroyed) Engine.Invoke(b, method, arg, true);
+			Rigidbody2D rb = Body(c);
+			foreach (GameObject go in rb == null || rb.gameObject == c.gameObject ? new[] { c.gameObject } : new[] { c.gameObject, rb.gameObject })
+				foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
+					if (!b.destroyed) Engine.Invoke(b, method, arg, true);
 		}
 	}
 }

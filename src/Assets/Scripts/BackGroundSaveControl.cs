@@ -70,6 +70,7 @@ public class BackGroundSaveControl : MonoBehaviour
 		while (!task.IsCompleted) {
 			yield return new WaitForSeconds (0.1f);
 		}
+		objectID = null;
 		foreach (ParseObject log in task.Result) {
 			objectID = log.ObjectId;
 		}
@@ -96,6 +97,12 @@ public class BackGroundSaveControl : MonoBehaviour
 		if (funcCase == "save") {
 			setSave (ev);
 		}
+	}
+
+	//バックグラウンドに行くときにアップロード
+	void OnApplicationPause (bool pauseStatus)
+	{
+		if (pauseStatus) BGSaveUpload ();
 	}
 
 	void Update ()

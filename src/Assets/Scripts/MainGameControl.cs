@@ -1162,6 +1162,7 @@ public class MainGameControl : MonoBehaviour {
 		MainUI.self.BossBattleEnd();
 
 		PRESTAGEEFFECT = false;
+		ALLATTACKFLAG = true;
 		PRESTAGEPOPUPFLAG = false;
 		WaveControl.self.stopWaveStage = false;
 

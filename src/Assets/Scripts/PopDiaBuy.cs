@@ -60,7 +60,7 @@ public class PopDiaBuy : MonoBehaviour
 
     public void CloseProc()
     {
-
+        gameObject.SetActive(false);
     }
 
 

@@ -85,6 +85,12 @@ INSERT INTO heroSkillMaster VALUES
 (40,6,5,'結衣の連携','仲間の総DPSの[CAL]%をタップダメージに追加','h6s5',100,'500.00bb',1,'ALLDPS'),
 (41,6,6,'結衣の気合Ⅲ','自身のDPSが[CAL]%上昇','h6s6',150,'750.00dd',400,'DMG'),
 (42,6,7,'結衣の団結Ⅱ','全てのダメージが[CAL]%上昇','h6s7',200,'10.00gg',10,'ALLDMG');
+-- 進化 (skillNo 8、仲間レベル250)。進化するとスキル1..7は効かなくなり、代わりに 9..15 (1..7 と同じ種類で効果2倍、解禁レベル+250)
+INSERT INTO heroSkillMaster (heroNo, skillNo, name, info, image, level, unlockCost, cal, type)
+SELECT h.id, 8, h.name || 'の進化', '進化して自身のDPSが[CAL]%上昇', 'h' || h.id || 's8', 250, s.unlockCost, 1000, 'DMG'
+FROM heroMaster h JOIN heroSkillMaster s ON s.heroNo = h.id AND s.skillNo = 7;
+INSERT INTO heroSkillMaster (heroNo, skillNo, name, info, image, level, unlockCost, cal, type)
+SELECT heroNo, skillNo + 8, name || '・改', info, image || 'e', level + 250, unlockCost, cal * 2, type FROM heroSkillMaster WHERE skillNo <= 7;
 
 -- 心得 (artifact 1..29、caltype 毎に1つ)
 -- 効果量 = lv * cal * 0.01 (caltype の値へ加算)、alldmg = 1レベル毎の「全てのダメージ」%

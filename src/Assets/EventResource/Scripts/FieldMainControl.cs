@@ -34,6 +34,10 @@ public class FieldMainControl : MonoBehaviour {
 	public HErikaControl MainErikaScript;
 	public HSakiControl MainSakiScript;
 	public HAzusaControl MainAzusaScript;
+	public GameObject BentoPrefab;			//お弁当を持って来るえりか（BentoMainControl）
+	public GameObject BentoBoxPrefab;		//投げるお弁当箱（BentoShot）
+	List<GameObject> BentoBoxList = new List<GameObject>();
+	public KusudamaControl KusudamaScript;	//Bポイントスキル1 くす玉
 
 	void Awake(){
 		self = this;
@@ -47,6 +51,7 @@ public class FieldMainControl : MonoBehaviour {
 				Vector3 tpos = Camera.main.ScreenToWorldPoint(touch.position);
 				tpos.z = 0f;
 				TouchPickUp(tpos);
+				TouchBento(tpos);
 			}
 		}
 
@@ -206,27 +211,142 @@ public class FieldMainControl : MonoBehaviour {
 		BentoDataStock.Add(data);
 	}
 
+	//えりかがお弁当を持って来る（道筋の始めから歩いて来て投げる）
 	public GameObject StartBento(string type, string value, bool video){
-		return null;	// issue 7
+		GameObject obj = (GameObject)Instantiate(BentoPrefab, Vector3.zero, Quaternion.Euler(Vector3.zero));
+		obj.transform.SetParent(BentoRouteGroup.transform);
+		obj.transform.localScale = Vector3.one;
+		BentoMainControl bento = obj.GetComponent<BentoMainControl>();
+		bento.type = type;
+		bento.value = value;
+		bento.video = video;
+		return obj;
 	}
 
+	//投げる（えりかのクリップのイベント BentoAnimControl.BentoShot から）
 	public void PutBento(GameObject obj){
-		// issue 7
+		BentoMainControl bento = obj.GetComponent<BentoMainControl>();
+		GameObject box = SearchUseDrop(BentoBoxList, BentoBoxPrefab);
+		box.transform.SetParent(BentoRouteGroup.transform);
+		box.transform.localScale = Vector3.one;
+		box.transform.position = bento.BentoShotPosObj.transform.position;
+		BentoShot shot = box.GetComponent<BentoShot>();
+		shot.type = bento.type;
+		shot.value = bento.value;
+		shot.video = bento.video;
+		box.SetActive(true);
+		shot.StartAttack();
+		BentoBoxObjStock.Add(box);
+		if(bento.video){
+			AdfurikunControl.self.RewardBentoFlying = true;
+		}
 	}
 
+	//飛んでいるお弁当をタッチ（動画のお弁当は広告を見るか聞く）
+	void TouchBento(Vector3 tpos){
+		foreach(GameObject obj in BentoBoxObjStock.ToArray()){
+			BentoShot shot = obj.GetComponent<BentoShot>();
+			if(!shot.GetOKFlag || !TouchCheck(obj, tpos)){
+				continue;
+			}
+			Vector3 pos = obj.transform.position;
+			pos.z = 0f;
+			if(shot.video){
+				AdfurikunControl.self.RewardBentoFlying = false;
+				AdfurikunControl.self.VideoWindowView = true;
+				PopupUIMain.self.PutPopUpFairy(pos, shot.type, shot.value);
+			}else{
+				BentoRewardGet(pos, shot.type, shot.value);
+			}
+			MainSakiScript.BentoGetMotion();
+			MainAzusaScript.BentoGetMotion();
+			shot.ResetData();
+			return;
+		}
+	}
+
+	//お弁当の中身 coin:バッジ skill:スキルを効果時間の半分 gem:Bポイント
 	public void BentoRewardGet(Vector3 pos, string type, string value){
-		// issue 7
+		MainGameControl.self.SetTrophyData(11, 1);
+		MainGameControl.self.SetStatisticsData("chest", 1);
+		if(type == "coin"){
+			BigCalNum num = new BigCalNum(value).division(new BigCalNum(10d, 0));
+			for(int i = 0; i < 10; i++){
+				CreateCoin(num, pos);
+			}
+		}else if(type == "skill"){
+			BentoSkill(int.Parse(value));
+		}else if(type == "gem"){
+			long num = long.Parse(value);
+			MainGameControl.self.GetGem(num);
+			CreateGem(num, pos);
+		}
 	}
 
+	//お弁当のスキル（クールダウンなし。使用中なら時間を足す）
+	void BentoSkill(int no){
+		MainGameControl.PlayerSkillData sd = MainGameControl.self.playerSkillData[no];
+		if(sd.usetime > 0){
+			sd.usetime += sd.time * 0.5f;
+			return;
+		}
+		sd.usetime = sd.time * 0.5f;
+		sd.usemode = "bento";
+		PlayerMainControl ps = SkillMainControl.self.PlayerScript;
+		if(no == 1){
+			ps.playerMainObj.SetActive(false);
+			ps.skill1Obj.SetActive(true);
+			MainGameControl.self.MainDMG.AttackFlag = false;
+			MainSakiScript.Skill1DrawFunc();
+		}else if(no == 2){
+			ps.skill2Obj.SetActive(true);
+			MainAzusaScript.Skill2DrawFunc();
+		}else if(no == 3){
+			ps.skill3Obj.SetActive(true);
+		}else if(no == 4){
+			ps.skill4Obj.SetActive(true);
+			MainErikaScript.Skill4DrawFunc();
+			MainGameControl.self.RefreshGameData("refresh");
+		}else if(no == 5){
+			ps.skill5Obj.SetActive(true);
+			MainGameControl.self.RefreshGameData("refresh");
+		}else if(no == 6){
+			ps.skill6Obj.SetActive(true);
+		}
+	}
+
+	//お弁当を全部片付ける（原点回帰）
 	public void ResetAllBento(){
-		// issue 7
+		BentoDataStock.Clear();
+		foreach(GameObject obj in BentoBoxObjStock.ToArray()){
+			obj.GetComponent<BentoShot>().ResetData();
+		}
+		foreach(Transform child in BentoRouteGroup.transform){
+			if(child.GetComponent<BentoMainControl>() != null){
+				Destroy(child.gameObject);
+			}
+		}
+		AdfurikunControl.self.RewardBentoFlying = false;
 	}
 
+	//Bポイントスキル1：くす玉が割れるとバッジ
 	public void KusudamaStart(){
-		// issue 7
+		KusudamaScript.mainObj.SetActive(true);
+		KusudamaScript.mainAnim.Play(KusudamaScript.animList[1].name, 0, 0f);
 	}
 
+	//くす玉のクリップのイベント（KusudamaControl.KusudamaEnd）
 	public void KusudamaEnd(){
-		// issue 7
+		MainGameControl mgc = MainGameControl.self;
+		BigCalNum num = mgc.gemskillMasterData[1].cal.division(new BigCalNum(10d, 0));
+		for(int i = 0; i < 10; i++){
+			CreateCoin(num, KusudamaScript.coinPos.transform.position);
+		}
+		KusudamaScript.mainObj.SetActive(false);
+		KusudamaScript.mainAnim.Play(KusudamaScript.animList[0].name, 0, 0f);
+		mgc.gemskillMasterData[1].quitCheck = false;
+		if(UnderMenuMain.self.nowIndex == 3){
+			mgc.ViewGemMenuUI("reset");
+		}
 	}
 }

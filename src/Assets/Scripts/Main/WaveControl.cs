@@ -281,18 +281,23 @@ public class WaveControl : MonoBehaviour {
 			FieldMainControl.self.CreateCoin(NowStageGoldCal("zako"), pos);
 			enemy.GetComponent<EnemyZakoMain>().PlayAnim("dead");
 			EnemyZakoControl.self.KnockOut(enemy);
+		}else if(nowKind == "chest"){
+			mgc.SetTrophyData(11, 1);
+			mgc.SetStatisticsData("chest", 1);
+			SEControl.self.EnemyRandomSEPlay();
+			//宝箱は跳ねて、地面に落ちるとバッジになって割れる（ChestMainControl）
+			ChestMainControl chest = enemy.GetComponent<ChestMainControl>();
+			chest.type = "coin";
+			chest.value = BigCalNum.ConvertString(NowStageGoldCal(string.Empty) * ChestGoldRate);
+			enemy.GetComponent<BoxCollider2D>().enabled = true;
+			enemy.GetComponent<Rigidbody2D>().isKinematic = false;
+			enemy.GetComponent<Rigidbody2D>().velocity = new Vector2(0f, 40f);
 		}else{
-			if(nowKind == "chest"){
-				mgc.SetTrophyData(11, 1);
-				mgc.SetStatisticsData("chest", 1);
-				SEControl.self.EnemyRandomSEPlay();
-			}else{
-				if(nowKind == "boss"){
-					mgc.SetTrophyData(7, 1);
-					mgc.SetStatisticsData("boss", 1);
-				}
-				SEControl.self.EnemySEPlay(1);
+			if(nowKind == "boss"){
+				mgc.SetTrophyData(7, 1);
+				mgc.SetStatisticsData("boss", 1);
 			}
+			SEControl.self.EnemySEPlay(1);
 			BigCalNum gold = NowStageGoldCal(nowKind).division(new BigCalNum(BossDropCnt, 0));
 			for(int i = 0; i < BossDropCnt; i++){
 				FieldMainControl.self.CreateCoin(gold, pos);
