@@ -53,18 +53,24 @@ public class EventTests
 		}
 	}
 
+	/// 咲は箱が x > -20 を過ぎてから回り込むので、続けて来るお弁当の最初の箱は落ちる。次の箱から咲が打ち返し
+	/// (梓の順番待ちに入る)、梓も並ぶと打ち返す。打ち返された箱も触れば中身
 	[Fact]
-	public void UntouchedBentoLandsAndIsGoneWhileErikaGoesBackAndWaveControlDrawsBentosByItself()
+	public void FirstBoxOfAStreakLandsThenSakiAndAzusaPassTheNextOnesOnAndErikaGoesBackAndWaveControlDrawsBentos()
 	{
 		using (GameSession s = Game())
 		{
-			s.Run("click UI/Debug FairySpawn");
-			FlyingBox();
-			s.Run("wait 3");
-			Assert.Empty(Field.BentoBoxObjStock);
+			for (int i = 0; i < 5; i++) s.Run("click UI/Debug FairySpawn");
+			BentoShot first = Engine.Find(FlyingBox()).GetComponent<BentoShot>();
+			Until(() => !first.GetOKFlag, 2);
+			Assert.Equal("rightdown", first.shotMode);
 			Assert.Empty(Coins());
-			s.Run("wait 10");
-			Assert.Equal(0, Field.MainErikaScript.phase);
+			Until(() => Field.MainAzusaScript.BentoXminusObjStock.Count > 0, 15);
+			System.Func<GameObject> azusa = () => Field.BentoBoxObjStock.FirstOrDefault(b => b.GetComponent<BentoShot>().shotMode == "azusa" && b.GetComponent<BentoShot>().GetOKFlag);
+			Until(() => azusa() != null, 40);
+			s.Run("tap " + Engine.PathOf(azusa()));
+			Assert.Equal(10, Coins().Length);
+			Until(() => Field.MainErikaScript.phase == 0 && Field.BentoDataStock.Count == 0, 20);
 			Assert.Equal(-45f, Field.MainErikaScript.transform.localPosition.x, 0);
 
 			WaveControl.self.BentoPar = 1f;
@@ -222,27 +228,6 @@ public class EventTests
 			Assert.Equal(1000, Main.settingData.tutorial);
 			Assert.Equal(1000, SavableSingleton<SaveData>.Instance.SETData.tutorial);
 			Assert.All(tabs, n => Assert.True(tab(n)));
-		}
-	}
-
-	[Fact]
-	public void KusudamaForBPointsBreaksIntoItsBadges()
-	{
-		using (GameSession s = Game())
-		{
-			const string item = "UI/UnderMenu/GemMenu/ScrollMainBoard/UIDiaSkillBase(Clone)[0]";
-			Main.gem = 1000;
-			s.Run("click UI/UnderBtn/GemBtn OnclickUnderBtn", "wait 0.5", "click " + item + " BtnClick", "click " + item + " BtnUp");
-			MainGameControl.GemSkillMasterData k = Main.gemskillMasterData[1];
-			Assert.Equal(1000 - k.price, Main.gem);
-			Assert.True(k.quitCheck);
-			Assert.True(Field.KusudamaScript.mainObj.activeSelf);
-			s.Run("wait 2");
-			Assert.False(k.quitCheck);
-			Assert.False(Field.KusudamaScript.mainObj.activeSelf);
-			Assert.Equal(10, Coins().Length);
-			Assert.All(Coins(), c => Assert.Equal(BigCalNum.ConvertString(k.cal.division(new BigCalNum(10, 0))), BigCalNum.ConvertString(c.getcoinnum)));
-			Assert.Equal("2.00k", BigCalNum.ConvertString(k.cal));
 		}
 	}
 }

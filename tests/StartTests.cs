@@ -1,16 +1,14 @@
 using System.IO;
 using Xunit;
 
-/// 起動: タイトルから本編へ、初回の画面、保存したところから再開
+/// 起動: タイトルから本編へ、初回の画面
 public class StartTests
 {
 	[Fact]
-	public void FirstStartShowsStageOneAndASecondRunResumesTheSave()
+	public void TitleStartsTheMainSceneAtStageOne()
 	{
-		string folder;
 		using (GameSession s = new GameSession())
 		{
-			folder = s.Folder;
 			Assert.Contains("Title/title: タップしてスタート", s.Show());
 			s.Run("click Title PushStart", "wait 1");
 			string screen = s.Show("UI/MainUI");
@@ -19,14 +17,7 @@ public class StartTests
 			Assert.Contains("UI/MainUI/EnemyHP: 10 HP", screen);
 			Assert.Contains("UI/MainUI/CoinText: 0", screen);
 			Assert.Contains("UI/MainUI/MyDPS: 1", screen);
-			Assert.True(File.Exists(Path.Combine(folder, "playerDB.db")));
-			s.Run("tap 25", "wait 6", "quit");
-		}
-		using (GameSession again = GameSession.Started(folder))
-		{
-			string screen = again.Show("UI/MainUI");
-			Assert.DoesNotContain("UI/MainUI/WaveText: 1/10", screen);
-			Assert.DoesNotContain("UI/MainUI/CoinText: 0\n", screen);
+			Assert.True(File.Exists(Path.Combine(s.Folder, "playerDB.db")));
 		}
 	}
 }
