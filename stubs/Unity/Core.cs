@@ -250,7 +250,6 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines) if (c.methodName == methodName) c.done = true;
 		}
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; }
-		public void Invoke(string methodName, float time) { StartCoroutine(Engine.InvokeLater(this, methodName, time)); }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]

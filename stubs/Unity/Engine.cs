@@ -15,7 +15,6 @@ namespace UnityEngine
 		public const float Step = 1f / 30f;
 		public static Action<string> SceneLoader;
 		public static readonly List<string> Errors = new List<string>();
-		public static int FrameCount;
 
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -105,7 +104,6 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
-			FrameCount++;
 			Time.time += Step;
 			Time.deltaTime = Step;
 			Input.touches = new Touch[0];
@@ -270,16 +268,9 @@ namespace UnityEngine
 			foreach (Coroutine c in b.coroutines.ToList())
 			{
 				if (c.done) continue;
-				Coroutine inner = c.routine.Current as Coroutine;
-				if (inner != null && !inner.done) continue;
 				if (Time.time + 1e-4f >= c.resumeAt) Resume(c);
 			}
 			b.coroutines.RemoveAll(c => c.done);
-		}
-		internal static IEnumerator InvokeLater(MonoBehaviour b, string name, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Invoke(b, name, null, false);
 		}
 	}
 
@@ -301,7 +292,6 @@ namespace UnityEngine
 	{
 		public static Touch[] touches = new Touch[0];
 		public static Vector3 mousePosition;
-		public static int touchCount { get { return touches.Length; } }
 	}
 
 	public static class Screen
@@ -326,8 +316,7 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool quiet;
-		public static void Log(object message) { if (!quiet) Console.WriteLine(message); }
+		public static void Log(object message) { Console.WriteLine(message); }
 	}
 
 	public static class Resources

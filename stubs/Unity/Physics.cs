@@ -38,7 +38,6 @@ namespace UnityEngine
 	public class Collision2D
 	{
 		public GameObject gameObject;
-		public Collider2D collider;
 	}
 
 	public static class Physics2D
@@ -139,8 +138,8 @@ namespace UnityEngine
 			}
 			if (contacts.Contains(key)) return;
 			contacts.Add(key);
-			Send(mine, "OnCollisionEnter2D", new Collision2D { gameObject = other.gameObject, collider = other });
-			Send(other, "OnCollisionEnter2D", new Collision2D { gameObject = mine.gameObject, collider = mine });
+			Send(mine, "OnCollisionEnter2D", new Collision2D { gameObject = other.gameObject });
+			Send(other, "OnCollisionEnter2D", new Collision2D { gameObject = mine.gameObject });
 		}
 
 		static bool Overlap(Collider2D a, Collider2D b, float skin)

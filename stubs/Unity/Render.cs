@@ -77,8 +77,6 @@ namespace UnityEngine
 		[NonSerialized] float t;
 		[NonSerialized] bool fresh;
 
-		public string currentClip { get { return current == null ? null : current.name; } }
-
 		/// 有効になると既定のステート (最初に登録したクリップ) を頭から再生する
 		internal void Restart()
 		{
