@@ -105,11 +105,12 @@ public class Host
 		Engine.Frame();
 	}
 
-	/// ボタンが呼ぶメソッド: ボタン自身、その親、シーンが onClick につないだ先の順に探す
+	/// ボタンが呼ぶ public メソッド: ボタン自身、その親、シーンが onClick につないだ先の順に探す (UI の物だけ押せる)
 	void Click(string[] w)
 	{
 		if (w.Length < 3) throw new ArgumentException("click OBJECT-PATH [Component.]Method [ARG]");
 		GameObject go = Need(w[1]);
+		if (!(go.transform is RectTransform)) throw new InvalidOperationException(w[1] + " is not a UI object");
 		if (!go.activeInHierarchy) throw new InvalidOperationException(w[1] + " is not on the screen");
 		string comp = null, method = w[2];
 		if (method.Contains(".")) { comp = method.Substring(0, method.LastIndexOf('.')); method = method.Substring(method.LastIndexOf('.') + 1); }
@@ -124,6 +125,7 @@ public class Host
 			MethodInfo m = b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 				.FirstOrDefault(x => x.Name == method && x.GetParameters().Length <= 1);
 			if (m == null) continue;
+			if (!m.IsPublic) throw new InvalidOperationException(b.GetType().Name + "." + method + " is not public");
 			ParameterInfo[] ps = m.GetParameters();
 			object a = null;
 			if (ps.Length == 1)

@@ -28,7 +28,7 @@ public sealed class GameSession : IDisposable
 	public static GameSession Started(string folder = null)
 	{
 		GameSession s = new GameSession(folder);
-		s.Run("click Title PushStart", "wait 1");
+		s.Run("click Title/title PushStart", "wait 1");
 		return s;
 	}
 

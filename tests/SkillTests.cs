@@ -191,6 +191,8 @@ public class SkillTests
 			Assert.Contains("bpoint_550 (unpaid)", log);
 			Assert.Contains("購入できませんでした", s.Show("UI/MainUI/UpMessageGroup"));
 			Assert.Equal(0, Main.gem);
+			Assert.Contains("error: GameMain is not a UI object", s.Run("click GameMain RealMoneyBuyCompGemFunc 1"));
+			Assert.Equal(0, Main.gem);
 
 			Prime31.GoogleIAB.payNextPurchaseForTest();
 			s.Run("click " + Store + "UIDiaBase(Clone)[1] BtnClick", "click " + Store + "UIDiaBase(Clone)[1] BtnUp", "wait 0.5");

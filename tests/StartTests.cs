@@ -10,7 +10,7 @@ public class StartTests
 		using (GameSession s = new GameSession())
 		{
 			Assert.Contains("Title/title: タップしてスタート", s.Show());
-			s.Run("click Title PushStart", "wait 1");
+			s.Run("click Title/title PushStart", "wait 1");
 			string screen = s.Show("UI/MainUI");
 			Assert.Contains("UI/MainUI/NowStageNo: 1", screen);
 			Assert.Contains("UI/MainUI/WaveText: 1/10", screen);

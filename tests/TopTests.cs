@@ -82,7 +82,7 @@ public class TopTests
 			Press(s, Set + "TITLE");
 			Do(s, "wait 1");
 			Assert.Contains("Title/title: タップしてスタート", s.Show());
-			Do(s, "click Title PushStart", "wait 1");
+			Do(s, "click Title/title PushStart", "wait 1");
 			Assert.Equal(before, s.Show("UI/MainUI/CoinText") + s.Show("UI/MainUI/WaveText"));
 			Assert.Equal(30UL, Save.TotalData.totalTap);
 			Assert.Equal(0.35f, Obj("GameMain/SE").GetComponent<AudioSource>().volume);
