@@ -141,9 +141,9 @@ public static partial class Scenes
 		return Engine.Prefab(d);
 	}
 
-	static AnimationEvent Ev(float time, string func, int i = 0, string s = null)
+	static AnimationEvent Ev(float time, string func, int i = 0)
 	{
-		return new AnimationEvent { time = time, functionName = func, intParameter = i, stringParameter = s };
+		return new AnimationEvent { time = time, functionName = func, intParameter = i };
 	}
 
 	static GameObject Zako()

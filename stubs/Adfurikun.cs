@@ -1,5 +1,5 @@
 // Stand-in for the ADFURiKUN ad SDK (AdfurikunIntersAdUtility, AdfurikunMovieRewardUtility). No ads are shown here:
-// the interstitial only logs; the rewarded video "plays" for playSeconds of game time (default 3) and then calls the
+// the interstitial only logs; the rewarded video "plays" for 3 seconds of game time and then calls the
 // callback it was given, as the SDK reports a finished video.
 using System;
 using System.Collections;
@@ -15,8 +15,6 @@ public static class AdfurikunIntersAdUtility
 
 public class AdfurikunMovieRewardUtility : MonoBehaviour
 {
-	public static float playSeconds = 3f;
-
 	static AdfurikunMovieRewardUtility inst;
 	public static AdfurikunMovieRewardUtility instance
 	{
@@ -36,7 +34,7 @@ public class AdfurikunMovieRewardUtility : MonoBehaviour
 	IEnumerator Play(Action finished)
 	{
 		Debug.Log("Adfurikun: movie reward playing");
-		yield return new WaitForSeconds(playSeconds);
+		yield return new WaitForSeconds(3f);
 		Debug.Log("Adfurikun: movie reward finished");
 		finished();
 	}

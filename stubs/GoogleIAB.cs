@@ -1,6 +1,6 @@
 // Stand-in for Prime31's Google Play billing plug-in (GoogleIAB and GoogleIABManager's events). There is no store here:
-// queryInventory lists every product asked for, with its price string (prices[sku], else defaultPrice); every purchase
-// answers unpaid (purchaseFailedEvent). Only a test may make one purchase pay, with GoogleIAB.payNextPurchaseForTest().
+// queryInventory lists every product asked for, each with one plain price string (the store's price list is not here);
+// every purchase answers unpaid (purchaseFailedEvent). Only a test may make one purchase pay, with GoogleIAB.payNextPurchaseForTest().
 // Answers come on a later frame, from the manager's object, as the plug-in's do.
 using System;
 using System.Collections.Generic;
@@ -17,23 +17,17 @@ namespace Prime31
 	public class GooglePurchase
 	{
 		public string productId;
-		public string orderId;
 	}
 
 	public static class GoogleIAB
 	{
-		public static Dictionary<string, string> prices = new Dictionary<string, string>();	// sku → 価格 (ストアの登録)
-		public static string defaultPrice = "¥120";
+		const string price = "¥120";
 		static bool payNext;
 
 		public static void queryInventory(string[] skus)
 		{
 			List<GoogleSkuInfo> list = new List<GoogleSkuInfo>();
-			foreach (string sku in skus)
-			{
-				string price;
-				list.Add(new GoogleSkuInfo { productId = sku, price = prices.TryGetValue(sku, out price) ? price : defaultPrice });
-			}
+			foreach (string sku in skus) list.Add(new GoogleSkuInfo { productId = sku, price = price });
 			GoogleIABManager.Later(() => GoogleIABManager.QueryInventorySucceeded(new List<GooglePurchase>(), list));
 		}
 
@@ -42,7 +36,7 @@ namespace Prime31
 			bool pay = payNext;
 			payNext = false;
 			Debug.Log("GoogleIAB: purchase " + sku + (pay ? " (paid by a test)" : " (unpaid)"));
-			if (pay) GoogleIABManager.Later(() => GoogleIABManager.PurchaseSucceeded(new GooglePurchase { productId = sku, orderId = Guid.NewGuid().ToString("N") }));
+			if (pay) GoogleIABManager.Later(() => GoogleIABManager.PurchaseSucceeded(new GooglePurchase { productId = sku }));
 			else GoogleIABManager.Later(() => GoogleIABManager.PurchaseFailed("unpaid", 1));
 		}
 

@@ -10,12 +10,10 @@ using System.Threading.Tasks;
 
 namespace Parse {
 
-	// 保存先フォルダ (ホストが設定する。既定: persistentDataPath/parse)
+	// 保存先フォルダ: persistentDataPath/parse
 	public static class ParseClient {
-		private static string folder;
 		public static string Folder {
-			get { return folder ?? Path.Combine(UnityEngine.Application.persistentDataPath, "parse"); }
-			set { folder = value; }
+			get { return Path.Combine(UnityEngine.Application.persistentDataPath, "parse"); }
 		}
 
 		internal static readonly object Lock = new object();
@@ -44,11 +42,7 @@ namespace Parse {
 	}
 
 	public class ParseException : Exception {
-		public enum ErrorCode { ObjectNotFound = 101, UsernameTaken = 202 }
-		public ErrorCode Code { get; private set; }
-
-		public ParseException (ErrorCode code, string message) : base(message) {
-			Code = code;
+		public ParseException (string message) : base(message) {
 		}
 	}
 
@@ -81,9 +75,6 @@ namespace Parse {
 					if (ObjectId == null) {
 						ObjectId = ParseClient.NewId();
 						createdAt = DateTime.UtcNow;
-					} else {
-						JsonObject old = ParseClient.Read(dir, className, ObjectId);
-						if (old != null && old["password"] != null) data["password"] = old["password"].GetValue<string>();
 					}
 					data["objectId"] = ObjectId;
 					data["createdAt"] = createdAt;
@@ -169,7 +160,7 @@ namespace Parse {
 			return Task.Run(() => {
 				lock (ParseClient.Lock) {
 					if (FindUser(dir, name) != null) {
-						throw new ParseException(ParseException.ErrorCode.UsernameTaken, "Account already exists for this username.");
+						throw new ParseException("Account already exists for this username.");
 					}
 					ObjectId = ParseClient.NewId();
 					createdAt = DateTime.UtcNow;
@@ -188,7 +179,7 @@ namespace Parse {
 				lock (ParseClient.Lock) {
 					JsonObject data = FindUser(dir, username);
 					if (data == null || (string) data["password"] != password) {
-						throw new ParseException(ParseException.ErrorCode.ObjectNotFound, "invalid login parameters");
+						throw new ParseException("invalid login parameters");
 					}
 					ParseUser user = (ParseUser) FromJson("_User", data);
 					user.password = password;
@@ -263,7 +254,7 @@ namespace Parse {
 				lock (ParseClient.Lock) {
 					JsonObject data = ParseClient.Read(dir, className, objectId);
 					if (data == null) {
-						throw new ParseException(ParseException.ErrorCode.ObjectNotFound, "no results found for query");
+						throw new ParseException("no results found for query");
 					}
 					return (T) ParseObject.FromJson(className, data);
 				}

@@ -13,9 +13,7 @@ namespace GooglePlayGames
 
 	public class SavedGame
 	{
-		public string name;
 		public string description;
-		public DateTime lastModified;
 		public byte[] data;
 	}
 
@@ -38,7 +36,7 @@ namespace GooglePlayGames
 				{
 					if (File.Exists(path + ".data"))
 					{
-						game = new SavedGame { name = name, data = File.ReadAllBytes(path + ".data"), lastModified = File.GetLastWriteTimeUtc(path + ".data") };
+						game = new SavedGame { data = File.ReadAllBytes(path + ".data") };
 						game.description = File.Exists(path + ".desc") ? File.ReadAllText(path + ".desc") : string.Empty;
 						status = SavedGameRequestStatus.Success;
 					}

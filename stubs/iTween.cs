@@ -78,7 +78,6 @@ public class iTween : MonoBehaviour {
 				points = list.ToArray();
 			} else {
 				Vector3 end = args.Contains("position") ? (Vector3) args["position"] : start;
-				if (args.Contains("x")) end.x = (float) args["x"];
 				if (args.Contains("y")) end.y = (float) args["y"];
 				points = new Vector3[] { start, end };
 			}
@@ -88,7 +87,7 @@ public class iTween : MonoBehaviour {
 			from = (float) args["from"];
 			to = (float) args["to"];
 		}
-		CallBack("onstart", args["onstartparams"]);
+		CallBack("onstart", null);
 	}
 
 	void Apply (float p) {
@@ -104,7 +103,7 @@ public class iTween : MonoBehaviour {
 		if (type == "scale") transform.localScale = v;
 		else if (isLocal) transform.localPosition = v;
 		else transform.position = v;
-		CallBack("onupdate", args["onupdateparams"]);
+		CallBack("onupdate", null);
 	}
 
 	void TweenComplete () {
@@ -117,7 +116,7 @@ public class iTween : MonoBehaviour {
 		} else {
 			Stop();
 		}
-		CallBack("oncomplete", args["oncompleteparams"]);
+		CallBack("oncomplete", null);
 	}
 
 	void Stop () {

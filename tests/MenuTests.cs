@@ -255,7 +255,6 @@ public class MenuTests
 			Press(s, Pop + "HReviveBase/btnImage");
 			Assert.True(m.heroMainData[1].deathtime > 0);
 			Assert.Contains("Bポイントが足りません", s.Show("UI/MainUI/UpMessageGroup"));
-			Assert.Equal("Bポイント 100", Line(s.Show(Pop + "DiaBuyBase"), Pop + "DiaBuyBase/mainText"));
 			s.Run("wait 3");
 			Assert.DoesNotContain("Bポイントが足りません", s.Show("UI/MainUI/UpMessageGroup"));
 

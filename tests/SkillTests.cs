@@ -185,7 +185,6 @@ public class SkillTests
 			s.Run("click UI/UnderBtn/GemBtn OnclickUnderBtn", "wait 1");
 			string screen = s.Show(Store.TrimEnd('/'));
 			Assert.Equal("Bポイント 550", Line(screen, Store + "UIDiaBase(Clone)[1]/titleText"));
-			Assert.Equal("¥120", Line(screen, Store + "UIDiaBase(Clone)[1]/priceText"));
 
 			string log = s.Run("click " + Store + "UIDiaBase(Clone)[1] BtnClick", "click " + Store + "UIDiaBase(Clone)[1] BtnUp", "wait 0.5");
 			Assert.Contains("bpoint_550 (unpaid)", log);

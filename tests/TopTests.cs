@@ -190,7 +190,8 @@ public class TopTests
 			Assert.Contains("CoinText: 999.90mm", screen);
 			Assert.Equal(100000L, MainGameControl.self.artifact);
 			Assert.Equal(10000L, MainGameControl.self.gem);
-			Do(s, "click " + D + "FairySpawn FairySpawn", "click " + D + "FairySpawnDef FairySpawnDef", "wait 1");
+			Do(s, "click " + D + "FairySpawnDef FairySpawnDef");	// 確率を通さずにお弁当を抽選し、えりかが来るのを待つ
+			Assert.Single(FieldMainControl.self.BentoDataStock);
 		}
 	}
 
@@ -199,7 +200,6 @@ public class TopTests
 	{
 		using (GameSession s = GameSession.Started())
 		{
-			Do(s, "click " + D + "RandomMurder RandomMurder");	// 仲間がいないと何もしない
 			Do(s, "click " + D + "TutoEnd TutoEnd", "wait 1");
 			Assert.Equal(1000, Save.SETData.tutorial);
 			Assert.Contains("UI/UnderBtn/HeroBtn/label: 仲間", s.Show("UI/UnderBtn"));

@@ -1,5 +1,5 @@
 // Part of the engine stand-in: Object.Instantiate as Unity does it for a prefab — the whole hierarchy is copied,
-// components get the fields Unity would serialize (public or [SerializeField]: values, Unity objects, arrays and
+// components get the fields Unity would serialize (public ones: values, Unity objects, arrays and
 // lists of them, [Serializable] classes), references inside the original point at their copies, and every other
 // field keeps the clone's own initialiser.
 using System;
@@ -9,9 +9,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
-
 	internal static class Cloner
 	{
 		internal static GameObject Clone(GameObject original, Vector3 position, Quaternion rotation)
@@ -54,7 +51,7 @@ namespace UnityEngine
 				{
 					if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized || f.Name == "parentT") continue;
 					bool engine = EngineType(t);
-					if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+					if (!engine && !f.IsPublic) continue;
 					object v = f.GetValue(src);
 					if (engine ? v is Coroutine : !Serializable(f.FieldType)) continue;
 					f.SetValue(dst, Value(v, map));

@@ -38,11 +38,6 @@ namespace UnityEngine
 			if ((object)go == null) throw new ArgumentException("Instantiate: only GameObjects are cloned here");
 			return Cloner.Clone(go, position, rotation);
 		}
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			GameObject go = original as GameObject;
-			return (T)Instantiate(original, go.transform.position, go.transform.rotation);
-		}
 	}
 
 	public sealed class GameObject : Object
@@ -134,8 +129,6 @@ namespace UnityEngine
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type t) { return go.GetComponent(t); }
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 	}
 
@@ -147,7 +140,7 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 		public Quaternion localRotation = Quaternion.identity;
 
-		public Transform parent { get { return parentT; } set { SetParent(value); } }
+		public Transform parent { get { return parentT; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public Transform Find(string n)
@@ -171,7 +164,7 @@ namespace UnityEngine
 				localPosition = new Vector3(Div(d.x, s.x), Div(d.y, s.y), Div(d.z, s.z));
 			}
 		}
-		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
+		public Quaternion rotation { set { localRotation = value; } }
 		static float Div(float a, float b) { return Math.Abs(b) < 1e-9f ? 0f : a / b; }
 
 		public void SetParent(Transform p) { SetParent(p, true); }

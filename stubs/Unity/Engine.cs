@@ -326,7 +326,7 @@ namespace UnityEngine
 	}
 
 	/// ファイルを同期で読むだけ (StreamingAssets の DB コピー用)
-	public class WWW : IDisposable
+	public class WWW
 	{
 		public byte[] bytes;
 		public string error;
@@ -336,6 +336,5 @@ namespace UnityEngine
 			string path = url.StartsWith("file://") ? url.Substring(7) : url;
 			try { bytes = File.ReadAllBytes(path); } catch (Exception e) { error = e.Message; }
 		}
-		public void Dispose() { }
 	}
 }

@@ -18,12 +18,11 @@ namespace UnityEngine
 	public class Collider2D : Behaviour
 	{
 		public bool isTrigger;
-		public Vector2 offset;
 		internal virtual Vector2 Size { get { return Vector2.zero; } }
 		internal bool Box(out float minX, out float minY, out float maxX, out float maxY)
 		{
 			Vector3 s = transform.lossyScale, p = transform.position;
-			float cx = p.x + offset.x * s.x, cy = p.y + offset.y * s.y;
+			float cx = p.x, cy = p.y;
 			float hx = Math.Abs(Size.x * s.x) / 2, hy = Math.Abs(Size.y * s.y) / 2;
 			minX = cx - hx; maxX = cx + hx; minY = cy - hy; maxY = cy + hy;
 			return true;

@@ -7,14 +7,13 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public sealed class Sprite : Object { public Sprite() { } public Sprite(string name) { this.name = name; } }
-	public sealed class AudioClip : Object { public AudioClip() { } public AudioClip(string name) { this.name = name; } }
+	public sealed class Sprite : Object { public Sprite(string name) { this.name = name; } }
+	public sealed class AudioClip : Object { public AudioClip(string name) { this.name = name; } }
 
 	public class Renderer : Component
 	{
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
-		public bool enabled = true;
 	}
 	public sealed class SpriteRenderer : Renderer
 	{
@@ -52,10 +51,7 @@ namespace UnityEngine
 	{
 		public float time;
 		public string functionName;
-		public string stringParameter;
-		public float floatParameter;
 		public int intParameter;
-		public Object objectReferenceParameter;
 	}
 
 	public sealed class AnimationClip : Object
@@ -63,7 +59,6 @@ namespace UnityEngine
 		public float length = 1f;
 		public bool isLooping;
 		public List<AnimationEvent> events = new List<AnimationEvent>();
-		public AnimationClip() { }
 		public AnimationClip(string name, float length, bool loop, params AnimationEvent[] events)
 		{
 			this.name = name; this.length = length; isLooping = loop; this.events.AddRange(events);
@@ -118,15 +113,7 @@ namespace UnityEngine
 			{
 				MethodInfo m = Engine.FindMethod(b.GetType(), e.functionName);
 				if (m == null) continue;
-				ParameterInfo[] ps = m.GetParameters();
-				object arg = null;
-				if (ps.Length == 1)
-				{
-					Type pt = ps[0].ParameterType;
-					arg = pt == typeof(string) ? e.stringParameter : pt == typeof(float) ? e.floatParameter
-						: pt == typeof(int) ? e.intParameter : pt == typeof(AnimationEvent) ? (object)e : e.objectReferenceParameter;
-				}
-				try { m.Invoke(b, ps.Length == 1 ? new[] { arg } : null); }
+				try { m.Invoke(b, m.GetParameters().Length == 1 ? new object[] { e.intParameter } : null); }	// 引数はあれば int
 				catch (TargetInvocationException x) { Engine.Error(x.InnerException); }
 			}
 		}

@@ -21,7 +21,7 @@ public class FieldMainControl : MonoBehaviour {
 	List<GameObject> GemList = new List<GameObject>();
 	List<GameObject> RelicList = new List<GameObject>();
 
-	//お弁当 issue 7
+	//お弁当
 	[System.Serializable]
 	public class bentoData {
 		public string type;

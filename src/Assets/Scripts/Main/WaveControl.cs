@@ -89,7 +89,7 @@ public class WaveControl : MonoBehaviour {
 	}
 
 	//今のステージのバッジ量
-	//mode: 空=基本量 zako=雑魚(10倍チャンス) restart=放置中の雑魚 mini rare boss chest
+	//mode: 空=基本量 zako=雑魚(10倍チャンス) restart=放置中の雑魚 mini rare boss
 	public BigCalNum NowStageGoldCal(string mode){
 		MainGameControl.GameCalParameter gp = MainGameControl.self.gameCalParaData;
 		MainGameControl.ArtifactCalParameter ap = MainGameControl.self.artifactCalParaData;
@@ -109,8 +109,6 @@ public class WaveControl : MonoBehaviour {
 			gold *= RareGoldRate * (1f + ap.RareBossGoldUp);
 		}else if(mode == "boss"){
 			gold *= BossGoldRate * (1f + ap.BossGoldUp);
-		}else if(mode == "chest"){
-			gold *= ChestGoldRate * (1f + gp.ChestGoldUp);
 		}
 		gold.Ceil();
 		return gold;

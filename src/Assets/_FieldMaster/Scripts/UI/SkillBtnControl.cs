@@ -40,7 +40,7 @@ public class SkillBtnControl : MonoBehaviour {
 				double alltime  = time -nowtime;
 				if(alltime <= 0){
 					MainGameControl.self.playerMainData.GetType()
-                                   .GetField("skill"+ skillno +"time").SetValue(MainGameControl.self.playerMainData, (double)0);
+                                   .GetField("skill"+ skillno +"time").SetValue(MainGameControl.self.playerMainData, (int)0);
 					return;
 				}
 
