@@ -119,13 +119,14 @@ public class Host
 		for (Transform t = go.transform; t != null; t = t.parent) candidates.AddRange(t.gameObject.GetComponents<MonoBehaviour>());
 		for (Transform t = go.transform; t != null; t = t.parent)
 			if (Scenes.Targets.ContainsKey(t.gameObject)) candidates.Add(Scenes.Targets[t.gameObject]);
+		string hidden = null;	// 同じ名前の public でないメソッド (ボタンからは届かない)
 		foreach (Component b in candidates)
 		{
 			if (comp != null && b.GetType().Name != comp) continue;
 			MethodInfo m = b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 				.FirstOrDefault(x => x.Name == method && x.GetParameters().Length <= 1);
 			if (m == null) continue;
-			if (!m.IsPublic) throw new InvalidOperationException(b.GetType().Name + "." + method + " is not public");
+			if (!m.IsPublic) { hidden = hidden ?? b.GetType().Name + "." + method; continue; }
 			ParameterInfo[] ps = m.GetParameters();
 			object a = null;
 			if (ps.Length == 1)
@@ -137,6 +138,7 @@ public class Host
 			Engine.Frame();
 			return;
 		}
+		if (hidden != null) throw new InvalidOperationException(hidden + " is not public");
 		throw new ArgumentException("no " + (comp ?? "script") + "." + method + " for " + w[1]);
 	}
 

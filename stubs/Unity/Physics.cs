@@ -22,9 +22,8 @@ namespace UnityEngine
 		internal bool Box(out float minX, out float minY, out float maxX, out float maxY)
 		{
 			Vector3 s = transform.lossyScale, p = transform.position;
-			float cx = p.x, cy = p.y;
 			float hx = Math.Abs(Size.x * s.x) / 2, hy = Math.Abs(Size.y * s.y) / 2;
-			minX = cx - hx; maxX = cx + hx; minY = cy - hy; maxY = cy + hy;
+			minX = p.x - hx; maxX = p.x + hx; minY = p.y - hy; maxY = p.y + hy;
 			return true;
 		}
 	}
