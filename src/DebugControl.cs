@@ -200,7 +200,10 @@ public class DebugControl : MonoBehaviour {
     }
 
     public void StageChange(string no){
-        int tint = int.Parse(no);
+        int tint;
+        if(!int.TryParse(no, out tint)){
+            return;
+        }
 
         if(tint < 1){
             tint = 1;
@@ -217,7 +220,10 @@ public class DebugControl : MonoBehaviour {
     }
 
     public void StageWave(string no){
-        int tint = int.Parse(no);
+        int tint;
+        if(!int.TryParse(no, out tint)){
+            return;
+        }
 
         if(tint < 1){
             tint = 1;

@@ -22,6 +22,13 @@ public class BigCalNumTests
 		Assert.Equal("750", BigCalNum.ConvertString(new BigCalNum("1.50k") / new BigCalNum(2, 0)));
 		Assert.Equal("3.00k", BigCalNum.ConvertString(new BigCalNum("1.50k") * 2f));
 
+		// 小数のある仮数は桁を掛けてから整数に、負の数も単位を読む、null とも比べられる
+		Assert.Equal(1500L, BigCalNum.ConvertLong("1.50k"));
+		Assert.Equal(1500UL, BigCalNum.ConvertULong("1.50k"));
+		Assert.Equal("-1.50k", BigCalNum.ConvertString(new BigCalNum("-1.50k")));
+		Assert.False(new BigCalNum(1, 0) == null);
+		Assert.True(new BigCalNum(1, 0) != null);
+
 		BigCalNum d = BigCalNum.digitsCheck(new BigCalNum(123456, 0));
 		Assert.Equal(1234.56, d.num, 6);
 		Assert.Equal(2, d.cnt);

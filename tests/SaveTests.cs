@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Parse;
 using UnityEngine;
@@ -141,11 +143,34 @@ public class SaveTests
 	}
 
 	[Fact]
+	public void ARetreatedHeroineIsStillAwayAfterARestartAndHerPriceIsForTheTimeLeft()
+	{
+		string folder;
+		using (GameSession s = GameSession.Started())
+		{
+			folder = s.Folder;
+			s.Run("click UI/Debug TutoEnd", "wait 1");
+			MainGameControl.self.coin = new BigCalNum(1000, 0);
+			s.Run("click UI/UnderBtn/HeroBtn OnclickUnderBtn", "wait 1");
+			Press(s, Hero);
+			s.Run("click UI/Debug RandomMurder", "wait 1", "quit");
+		}
+		using (GameSession s = StartAgain(folder))
+		{
+			double left = MainGameControl.self.heroMainData[1].deathtime - UnixTimeLib.DateTimeToUnixTime(DateTime.UtcNow);
+			Assert.InRange(left, 1, 60);	// レベル1: 撤退は1分
+			Assert.Equal(1L, MainGameControl.self.heroMainData[1].deathgem);	// 5分につき1
+		}
+	}
+
+	[Fact]
 	public void AccountIsCreatedTheSaveUploadedAndDownloadedBack()
 	{
 		using (GameSession s = GameSession.Started())
 		{
-			s.Run("tap 30", "wait 6");
+			s.Run("tap 30", "wait 6", "click UI/TopBtn/Setting SettingUIView");
+			Press(s, Top + "TopSetting/BGM");	// 設定もアップロードされる
+			s.Run("click " + Top + "TopSetting CloseProc");
 			string coin = Line(s.Show("UI/MainUI"), "UI/MainUI/CoinText");
 			OpenAccount(s);
 			s.Run("type " + Acc + "FormObj/IDform alice", "type " + Acc + "FormObj/PWform secret");
@@ -179,12 +204,13 @@ public class SaveTests
 			string reload = s.Run("wait 3");
 			Assert.Contains("LoadLevel: BGroup", reload);
 			Assert.Equal(coin, Line(s.Show("UI/MainUI"), "UI/MainUI/CoinText"));
+			Assert.Equal(0.65f, Engine.Find("GameMain/BGM").GetComponent<AudioSource>().volume);
 			Assert.Equal("alice", SavableSingleton<AccountSaveData>.Instance.parseId);
 		}
 	}
 
 	[Fact]
-	public void EmptyFieldsTakenNameAndWrongPasswordEachGiveTheirMessage()
+	public void EmptyFieldsTakenNameWrongPasswordTimeOutAndServerFailureEachGiveTheirMessage()
 	{
 		using (GameSession s = GameSession.Started())
 		{
@@ -217,6 +243,31 @@ public class SaveTests
 			Net(s);
 			Assert.Equal("ログインに失敗しました。 / 入力内容を確認してください。", Message(s));
 			Assert.Null(ParseUser.CurrentUser);
+
+			// 答えが20秒来ないとタイムアウト: 閉じると入力欄に戻る
+			Press(s, Acc + "MessageObj/close");
+			object server = typeof(ParseClient).GetField("Lock", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			Monitor.Enter(server);
+			try
+			{
+				s.Run("type " + Acc + "FormObj/PWform pw1");
+				Press(s, Acc + "SinginLogin/Login");
+				s.Run("wait 21");
+				Assert.Equal("通信がタイムアウトしました。 / 通信環境をお確かめの上 / 再度時間をおいてお試し下さい。", Message(s));
+				Press(s, Acc + "MessageObj/close");
+				Assert.Contains(Acc + "SinginLogin/Login", s.Show(Acc));
+			}
+			finally { Monitor.Exit(server); }
+
+			// 遅れてログインした。保存先の答えが壊れている (通信が切れた) と、取得もアップロードも失敗を表示する
+			string broken = Path.Combine(s.Folder, "parse", "PlayData");
+			Directory.CreateDirectory(broken);
+			File.WriteAllText(Path.Combine(broken, "broken.json"), "");
+			Net(s, () => s.Show(Acc + "UpDownObj").Contains("最終更新日時 / 取得できませんでした"));
+			Press(s, Acc + "UpDownObj/UpIcon");
+			Press(s, Acc + "UpWaitObj/upload");
+			Net(s);
+			Assert.Equal("セーブデータの / アップロードに失敗しました。 / 時間をおいて再度お試し下さい。", Message(s));
 		}
 	}
 
@@ -237,10 +288,13 @@ public class SaveTests
 		{
 			Net(s, () => DebugControl.self.dbtexttext.text.Contains("BackGroundSave:Login"));
 			Assert.Contains("BackGroundSave:Login success", DebugControl.self.dbtexttext.text);
-			s.Run("tap 30", "wait 6", "pause", "resume");
+			s.Run("tap 30", "wait 6", "pause", "wait 1");
+			// 裏ではフレームが進まない: アップロードはバックグラウンドに行く間に済む
+			string coin = Line(s.Show("UI/MainUI"), "UI/MainUI/CoinText");
+			Assert.Contains("\"coin\":\"" + coin + "\"", File.ReadAllText(Directory.GetFiles(Path.Combine(s.Folder, "parse", "PlayData")).Single()));
+			s.Run("resume");
 			Net(s, () => DebugControl.self.dbtexttext.text.Contains("BackGroundSave:save"));
 			Assert.Contains("BackGroundSave:save success", DebugControl.self.dbtexttext.text);
-			string coin = Line(s.Show("UI/MainUI"), "UI/MainUI/CoinText");
 
 			// 画面を開くと保存したアカウントでログイン済み、裏でアップロードしたデータが見える
 			OpenAccount(s);

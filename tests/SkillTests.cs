@@ -174,6 +174,8 @@ public class SkillTests
 			s.Run("click UI/SkillBtns/Skill2 SkillUseCheck 2", "wait 1");
 			Assert.Equal(44, Main.playerSkillData[2].usetime, 0);
 			Assert.InRange(Main.playerMainData.skill2time - Now(), 290, 300);
+			s.Run("wait 45");	// 効果が終わってから始まるクールダウンも短い
+			Assert.InRange(Main.playerMainData.skill2time - Now(), 290, 300);
 		}
 	}
 

@@ -61,6 +61,8 @@ public class TopCloudSaveBase : MonoBehaviour
     {
         yield return new WaitForSeconds(20.0f);
         MessageObj.SetActive(true);
+        MessageBtn.SetActive(true);
+        closefunc=ParseUser.CurrentUser!=null?"login":"start";
         MessageText.text="通信がタイムアウトしました。\n通信環境をお確かめの上\n再度時間をおいてお試し下さい。";
         yield break;
     }
@@ -167,6 +169,13 @@ public class TopCloudSaveBase : MonoBehaviour
             MessageObj.SetActive(true);
             closefunc="login";
             MessageText.text="セーブデータの\nアップロードが完了しました。";
+        }else if(mode=="load failure"){
+            MessageObj.SetActive(true);
+            closefunc="login";
+            MessageText.text="セーブデータの\nダウンロードに失敗しました。\n時間をおいて再度お試し下さい。";
+        }else if(mode=="bg load failure"){
+            UpDownTimeText.text="最終更新日時\n取得できませんでした";
+            DownDataText.text="データの取得に失敗しました。\n時間をおいて再度お試し下さい。";
         }else if(mode=="save failure"){
             MessageObj.SetActive(true);
             closefunc="login";
@@ -466,6 +475,12 @@ public class TopCloudSaveBase : MonoBehaviour
         while (!task.IsCompleted) {
             yield return new WaitForSeconds(0.1f);
         }
+        if(task.IsFaulted||task.IsCanceled){
+            if(funcCase=="save")callbackFuncMode="save failure";
+            else if(funcCase=="load")callbackFuncMode="load failure";
+            else callbackFuncMode="bg load failure";
+            yield break;
+        }
 
         objectID = null;
         foreach (ParseObject obj in task.Result) {
@@ -493,6 +508,12 @@ public class TopCloudSaveBase : MonoBehaviour
         Task<ParseObject> task= query.GetAsync(oid);
         while (!task.IsCompleted) {
             yield return new WaitForSeconds(0.1f);
+        }
+        if(task.IsFaulted||task.IsCanceled){
+            if(funcCase=="save")callbackFuncMode="save failure";
+            else if(funcCase=="load")callbackFuncMode="load failure";
+            else callbackFuncMode="bg load failure";
+            yield break;
         }
         ParseObject ev = task.Result;
 
@@ -534,7 +555,11 @@ public class TopCloudSaveBase : MonoBehaviour
                 Debug.Log("SignUpAsync username"+username);
                 if (t.IsFaulted) {
                     foreach (var ex in t.Exception.InnerExceptions) {
-                        ParseException parseException = (ParseException)ex;
+                        ParseException parseException = ex as ParseException;
+                        if(parseException==null){
+                            callbackFuncMode="signin failure";
+                            break;
+                        }
                         UnityEngine.Debug.Log( "このユーザー名は既に使われています" );
                         callbackFuncMode="signin used";
                         break;

@@ -52,10 +52,10 @@ public class BackGroundSaveControl : MonoBehaviour
 		ev.SaveAsync().ContinueWith(t => {
 			if (!t.IsFaulted && !t.IsCanceled) {
 				Debug.Log ("BackGroundSave:save success");
-				returnText = "BackGroundSave:save success\n";
+				lock (this) returnText = "BackGroundSave:save success\n" + returnText;
 			} else {
 				Debug.Log ("BackGroundSave:save failure");
-				returnText = "BackGroundSave:save failure\n";
+				lock (this) returnText = "BackGroundSave:save failure\n" + returnText;
 			}
 		});
 	}
@@ -67,8 +67,13 @@ public class BackGroundSaveControl : MonoBehaviour
 		query = query.Limit (1);
 		query = query.WhereEqualTo ("User", ParseUser.CurrentUser);
 		var task = query.FindAsync ();
+		((IAsyncResult) task).AsyncWaitHandle.WaitOne (5000);	//バックグラウンドに行くとフレームが止まるので、少しの間ここで答えを待つ
 		while (!task.IsCompleted) {
 			yield return new WaitForSeconds (0.1f);
+		}
+		if (task.IsFaulted || task.IsCanceled) {
+			lock (this) returnText = "BackGroundSave:save failure\n" + returnText;
+			yield break;
 		}
 		objectID = null;
 		foreach (ParseObject log in task.Result) {
@@ -89,8 +94,13 @@ public class BackGroundSaveControl : MonoBehaviour
 	{
 		var query = ParseObject.GetQuery (tableName);
 		var task = query.GetAsync (oid);
+		((IAsyncResult) task).AsyncWaitHandle.WaitOne (5000);	//バックグラウンドに行くとフレームが止まるので、少しの間ここで答えを待つ
 		while (!task.IsCompleted) {
 			yield return new WaitForSeconds (0.1f);
+		}
+		if (task.IsFaulted || task.IsCanceled) {
+			lock (this) returnText = "BackGroundSave:save failure\n" + returnText;
+			yield break;
 		}
 		
 		ParseObject ev = task.Result;
@@ -124,12 +134,12 @@ public class BackGroundSaveControl : MonoBehaviour
 							if (!tb.IsFaulted && !tb.IsCanceled) {
 								Debug.Log ("BackGroundSave:Login success");
 
-								DebugControl.self.dbtexttext.text = "BackGroundSave:Login success\n" + DebugControl.self.dbtexttext.text;
+								lock (this) returnText = "BackGroundSave:Login success\n" + returnText;
 								loginFlag = true;
 							} else {
 								Debug.Log ("BackGroundSave:Login failure");
 
-								DebugControl.self.dbtexttext.text = "BackGroundSave:Login failure\n" + DebugControl.self.dbtexttext.text;
+								lock (this) returnText = "BackGroundSave:Login failure\n" + returnText;
 								loadFlag = false;
 							}
 						});
@@ -137,7 +147,7 @@ public class BackGroundSaveControl : MonoBehaviour
 				}
 			}
 		}
-		if (returnText != string.Empty) {
+		lock (this) if (returnText != string.Empty) {
 			DebugControl.self.dbtexttext.text = returnText + DebugControl.self.dbtexttext.text;
 			returnText = string.Empty;
 		}

@@ -209,7 +209,7 @@ public class MainGameControl : MonoBehaviour {
 					heroMainData[heroID].skill	= SavableSingleton<SaveData>.Instance.HData[saveindex].skill;
 
 					heroMainData[heroID].deathtime = SavableSingleton<SaveData>.Instance.HData[saveindex].deathtime;
-					heroMainData[heroID].deathgem = DeathGemCal( heroMainData[heroID].deathtime );
+					heroMainData[heroID].deathgem = DeathGemCal( Math.Max( 0, heroMainData[heroID].deathtime - UnixTimeLib.DateTimeToUnixTime(System.DateTime.UtcNow) ) );
 
 					heroMainData[heroID].evolution = SavableSingleton<SaveData>.Instance.HData[saveindex].evolution;
 				}
@@ -2144,7 +2144,7 @@ public class MainGameControl : MonoBehaviour {
 	
 	//仲間の現在DPSを返す
 	public BigCalNum GetHeroNowDPS( int heroID ) {
-		if ( heroMainData[heroID] == null) {
+		if ( ! heroMainData.ContainsKey ( heroID ) ) {
 			return new BigCalNum(0,0);
 		}else{		
 			return heroMainData[heroID].finalDPS;
@@ -3002,6 +3002,7 @@ public class MainGameControl : MonoBehaviour {
 				data.Add("skill",i.Value.skill);
 				
 				InsertSQLite(dbName,table,data);
+				i.Value.dbID = (int) LoadSQLite( dbName, table, "heroNo = " + i.Value.heroID, "max(id) as id" )[0]["id"];
 			}else{
 				//playerDB update
 				dbName = "playerDB";
@@ -3136,6 +3137,9 @@ public class MainGameControl : MonoBehaviour {
 		
 		SavableSingleton<SaveData>.Instance.PCData.skill6Lv = playerMainData.skill6Lv;
 		SavableSingleton<SaveData>.Instance.PCData.skill6time = playerMainData.skill6time;
+
+		SavableSingleton<SaveData>.Instance.PCData.gemskill3time = playerMainData.gemskill3time;
+		SavableSingleton<SaveData>.Instance.PCData.gemskill4time = playerMainData.gemskill4time;
 		
 		//各ステージ
 		SavableSingleton<SaveData>.Instance.STData.stage = stageMainData.stage;
@@ -3158,6 +3162,7 @@ public class MainGameControl : MonoBehaviour {
 			SavableSingleton<SaveData>.Instance.HData[ hid ].nowDPScnt 	= i.Value.nowDPS.cnt;
 			SavableSingleton<SaveData>.Instance.HData[ hid ].skill 		= i.Value.skill;
 			SavableSingleton<SaveData>.Instance.HData[ hid ].deathtime 	= i.Value.deathtime;
+			SavableSingleton<SaveData>.Instance.HData[ hid ].evolution 	= i.Value.evolution;
 		}
 		
 		foreach(KeyValuePair<int,ArtifactData> i in artifactMainData)
@@ -3169,6 +3174,13 @@ public class MainGameControl : MonoBehaviour {
 			SavableSingleton<SaveData>.Instance.AData[ aid ].defbuyPrice 	= i.Value.defbuyPrice;			
 		}
 		
+		//設定情報
+		SavableSingleton<SaveData>.Instance.SETData.bgmvol = settingData.bgmVol;
+		SavableSingleton<SaveData>.Instance.SETData.sevol = settingData.seVol;	
+		
+		SavableSingleton<SaveData>.Instance.SETData.leaveCoinnum = settingData.leaveCoin.num;
+		SavableSingleton<SaveData>.Instance.SETData.leaveCoincnt = settingData.leaveCoin.cnt;
+
 		string str = SavableSingleton<SaveData>.Instance.SaveAndString();
 		
 		return str;

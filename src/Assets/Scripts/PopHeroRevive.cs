@@ -100,7 +100,7 @@ public class PopHeroRevive : MonoBehaviour
 
                     priceText.text = BigCalNum.ConvertLongString(deathgem);
 
-                    string timestr = string.Format("{0:00}:{1:00}:{2:00}", System.Math.Floor(timeval / 60.0 / 60.0), System.Math.Floor((timeval / 60.0) % 60.0), (timeval % 60.0));
+                    string timestr = string.Format("{0:00}:{1:00}:{2:00}", System.Math.Floor(timeval / 60.0 / 60.0), System.Math.Floor((timeval / 60.0) % 60.0), System.Math.Floor(timeval % 60.0));
 
                     timerText.text = "<color=#da502b>" + timestr + "</color>" + "で" + "<color=#44ccee>" + MainGameControl.self.heroMasterData[heroId].name + "</color>" + "は復帰します";
                 }

@@ -59,7 +59,7 @@ public class BigCalNum
         {
             temp = "0";
         }
-        string changenum = System.Text.RegularExpressions.Regex.Replace(temp, @"[\d.]", string.Empty);
+        string changenum = System.Text.RegularExpressions.Regex.Replace(temp, @"[\d.-]", string.Empty);
         string preserve = System.Text.RegularExpressions.Regex.Replace(temp, @"[a-z,A-Z]", string.Empty);
         double num = double.Parse(preserve);
         int zeroCount = 0;
@@ -91,8 +91,7 @@ public class BigCalNum
             zeroCount += 12 + 3 * temptitanscnt;
         }
 
-        returnslong = (long)System.Math.Pow(10, zeroCount);
-        returnslong *= (long)num;
+        returnslong = (long)System.Math.Round(System.Math.Pow(10, zeroCount) * num, 3);
         return returnslong;
     }
     public static ulong ConvertULong(String temp)
@@ -106,7 +105,7 @@ public class BigCalNum
         {
             temp = "0";
         }
-        string changenum = System.Text.RegularExpressions.Regex.Replace(temp, @"[\d.]", string.Empty);
+        string changenum = System.Text.RegularExpressions.Regex.Replace(temp, @"[\d.-]", string.Empty);
         string preserve = System.Text.RegularExpressions.Regex.Replace(temp, @"[a-z,A-Z]", string.Empty);
         double num = double.Parse(preserve);
         int zeroCount = 0;
@@ -138,22 +137,19 @@ public class BigCalNum
             zeroCount += 12 + 3 * temptitanscnt;
         }
 
-        returnslong = (ulong)System.Math.Pow(10, zeroCount);
-        returnslong *= (ulong)num;
+        returnslong = (ulong)System.Math.Round(System.Math.Pow(10, zeroCount) * num, 3);
         return returnslong;
     }
     public static long ConvertBCNLong(BigCalNum temp)
     {
         long returnslong = 0;
-        returnslong = (long)System.Math.Pow(10, temp.cnt);
-        returnslong *= (long)temp.num;
+        returnslong = (long)System.Math.Round(System.Math.Pow(10, temp.cnt) * temp.num, 3);
         return returnslong;
     }
     public static ulong ConvertBCNULong(BigCalNum temp)
     {
         ulong returnslong = 0;
-        returnslong = (ulong)System.Math.Pow(10, temp.cnt);
-        returnslong *= (ulong)temp.num;
+        returnslong = (ulong)System.Math.Round(System.Math.Pow(10, temp.cnt) * temp.num, 3);
         return returnslong;
     }
 
@@ -334,7 +330,7 @@ public class BigCalNum
         {
             temp = "0";
         }
-        string changenum = System.Text.RegularExpressions.Regex.Replace(temp, @"[\d.]", string.Empty);
+        string changenum = System.Text.RegularExpressions.Regex.Replace(temp, @"[\d.-]", string.Empty);
         string preserve = System.Text.RegularExpressions.Regex.Replace(temp, @"[a-z,A-Z]", string.Empty);
         returnslong.num = double.Parse(preserve);
 
@@ -689,6 +685,7 @@ public class BigCalNum
     }
     public static bool operator !=(BigCalNum leftSide, BigCalNum rightSide)
     {
+        if (ReferenceEquals(leftSide, null) || ReferenceEquals(rightSide, null)) return !ReferenceEquals(leftSide, rightSide);
         int temp = BigCalNum.compare(leftSide, rightSide);
         if (temp != 2)
         {
@@ -698,6 +695,7 @@ public class BigCalNum
     }
     public static bool operator ==(BigCalNum leftSide, BigCalNum rightSide)
     {
+        if (ReferenceEquals(leftSide, null) || ReferenceEquals(rightSide, null)) return ReferenceEquals(leftSide, rightSide);
         int temp = BigCalNum.compare(leftSide, rightSide);
         if (temp == 2)
         {

@@ -151,7 +151,9 @@ public class SkillMainControl : MonoBehaviour {
 
 	public void SkillUseEnd(int skillno){
 		double time=UnixTimeLib.DateTimeToUnixTime(System.DateTime.UtcNow);
-		time=time+(MainGameControl.self.playerSkillData[skillno].cooltime*60f);
+		double cooltime=MainGameControl.self.playerSkillData[skillno].cooltime*60f;
+		cooltime-=cooltime*(float)MainGameControl.self.artifactCalParaData.GetType().GetField("skill"+skillno+"Cooltime").GetValue(MainGameControl.self.artifactCalParaData);
+		time=time+cooltime;
 		MainGameControl.self.playerMainData.GetType().GetField("skill"+skillno+"time").SetValue(MainGameControl.self.playerMainData,time);
 	}
 

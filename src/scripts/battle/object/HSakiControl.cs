@@ -215,6 +215,10 @@ public class HSakiControl : MonoBehaviour {
 				mainAnim.Play(UseAnimClip[0].name, 0, 0f);
 			}
 			if(FieldMainControl.self.BentoBoxObjStock.Count>0){
+				IdleFlag=false;
+				Vector3 scale=mainObj.transform.localScale;
+				scale.x=Mathf.Abs(scale.x);
+				mainObj.transform.localScale=scale;
 				phase=1;
 			}
 		}

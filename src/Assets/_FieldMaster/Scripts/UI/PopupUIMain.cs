@@ -258,7 +258,7 @@ public class PopupUIMain : MonoBehaviour {
 			   = (long)System.Math.Ceiling(Obj.GetComponent<PopHeroRevive>().deathgem*0.5);
 		}
 		
-		string timetext = string.Format("{0:00}:{1:00}:{2:00}",System.Math.Floor(alltime/60/60),System.Math.Floor((alltime/60%60)),(alltime%60));
+		string timetext = string.Format("{0:00}:{1:00}:{2:00}",System.Math.Floor(alltime/60/60),System.Math.Floor((alltime/60%60)),System.Math.Floor(alltime%60));
 		Obj.GetComponent<PopHeroRevive>().timerText.text = "<color=#da502b>"+ timetext +"</color>";
 		Obj.GetComponent<PopHeroRevive>().timerText.text+= "で<color=#44ccee>"+ hdataM.name +"</color>は復帰します";
 		Obj.GetComponent<PopHeroRevive>().priceText.text = BigCalNum.ConvertLongString(Obj.GetComponent<PopHeroRevive>().deathgem);

@@ -117,7 +117,7 @@ public class ArrowAttack : MonoBehaviour{
 		//自機の初期位置から移動までの差分
 		rad = rot * Mathf.PI / 180;
 
-		subx = endX - transform.position.y;
+		subx = endX - transform.position.x;
 		suby = endY - transform.position.y;
 		
 		//放物線ダメージ発射体の移動距離
