@@ -141,6 +141,7 @@ public static partial class Scenes
 		bs.AnimList = new[] { Clip(bs.mainAnim, "box_fly", 0.5f, true), Clip(bs.mainAnim, "box_open", 0.5f, false),
 			Clip(bs.mainAnim, "box_land", 1f, false, (1f, "ResetData")) };
 		bs.BoxImage = Obj("BoxImage", box.transform, typeof(SpriteRenderer));
+		bs.xlong = 1f;	// 横へはねらった分だけ進み、setParabola の行き先 (x 58..66) に落ちる
 		bs.firstImg = new Sprite("bento");
 		bs.BoxImage.GetComponent<SpriteRenderer>().sprite = bs.firstImg;
 		bs.particleObj = new[] { Obj("particle", box.transform) };

@@ -193,7 +193,7 @@ public class BentoShot : MonoBehaviour {
         }
         //移動時間・移動量・位置の変更量の算出
         rad = rot * Mathf.PI / 180;
-        subx = endX - transform.position.y;
+        subx = endX - transform.position.x;
         suby = endY - transform.position.y;
 
         t = -(2f * subx * Mathf.Sin(rad)) / (Mathf.Cos(rad) * g * dt) + 2 * suby / (g * dt);
