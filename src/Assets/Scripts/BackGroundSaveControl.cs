@@ -35,7 +35,7 @@ public class BackGroundSaveControl : MonoBehaviour
 
 	public void setSave (ParseObject ev)
 	{
-		string playerSaveString = (string)MainGameControl.self.AllSaveAndString ();
+		string playerSaveString = MainGameControl.self.AllSaveAndString ();
 		ev ["PlayerData"] = playerSaveString;
 
 		Debug.Log (playerSaveString);

@@ -1178,7 +1178,7 @@ public class MainGameControl : MonoBehaviour {
 			else if( t == 2 || t == 6 ) { createcnt = 2;}
 			else if( t == 4 || t == 8 ) { createcnt = 4;}
 			
-			long setnum = tempGetRelic / (long)createcnt;
+			long setnum = tempGetRelic / createcnt;
 
 			for(int i = 0;i < createcnt;i++)
 			{	
@@ -1879,7 +1879,7 @@ public class MainGameControl : MonoBehaviour {
 			int nextStage = trophyStage + 1;
 			
 			//報酬入手
-			gem += (long)trophyMasterData[type][nextStage].reward;
+			gem += trophyMasterData[type][nextStage].reward;
 			
 			//獲得ステージを更新 ->トロフィーＵＩ更新
 			SavableSingleton<SaveData>.Instance.TData[ index ].stage = nextStage;
@@ -2791,7 +2791,7 @@ public class MainGameControl : MonoBehaviour {
 		if( playerMainData.gemskill3time > 0 && ! PRESTAGEEFFECT ) {
 			playerMainData.gemskill3time -= 1 * Time.deltaTime;
 			GemAutoAttackCnt += 1 * Time.deltaTime;
-			float AutoAttackTime = (float) ( 0.033333335f / 1 );
+			float AutoAttackTime = 1f / 30f;
 			
 			if( GemAutoAttackCnt > AutoAttackTime )
 			{

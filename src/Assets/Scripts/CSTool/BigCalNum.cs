@@ -188,7 +188,7 @@ public class BigCalNum
             {
                 int zerocount = tempzeroCount - 12;
                 //文字列変換//3個で繰り上げのためここで割る
-                string changestr = ToAlphabet((int)(zerocount / 3)).ToLower();
+                string changestr = ToAlphabet(zerocount / 3).ToLower();
                 changestr = changestr[0] + changestr;
                 convertstr += changestr;
             }
@@ -229,7 +229,7 @@ public class BigCalNum
             {
                 int zerocount = tempzeroCount-12;
                 //文字列変換//3個で繰り上げのためここで割る
-                string changestr = ToAlphabet((int)(zerocount / 3)).ToLower();
+                string changestr = ToAlphabet(zerocount / 3).ToLower();
                 changestr = changestr[0] + changestr;
                 convertstr += changestr;
             }
@@ -243,7 +243,7 @@ public class BigCalNum
         BigCalNum passage = (BigCalNum)temp.Clone();
 
         //整数の部分が３桁を超えていたら、右に小数点をずらす
-        int countfulnum = (int)System.Math.Floor(System.Math.Abs(passage.num)).ToString().Length;
+        int countfulnum = System.Math.Floor(System.Math.Abs(passage.num)).ToString().Length;
 
         if (countfulnum > lenmax - 1)
         {
@@ -311,7 +311,7 @@ public class BigCalNum
             int zerocount = passage.cnt - 12;
 
             //文字列変換//3個で繰り上げのためここで割る
-            string changestr = ToAlphabet((int)(zerocount / 3)).ToLower();
+            string changestr = ToAlphabet(zerocount / 3).ToLower();
             changestr = changestr[0] + changestr;
             returnslong += changestr;
         }               
@@ -382,7 +382,7 @@ public class BigCalNum
         temp.num = System.Math.Round(temp.num, lenmax - 1);
         
         //整数の部分が４桁を超えていたら、右に小数点をずらす
-        int countfulnum = (int)System.Math.Floor(System.Math.Abs(temp.num)).ToString().Length;
+        int countfulnum = System.Math.Floor(System.Math.Abs(temp.num)).ToString().Length;
 
         if (countfulnum > lenmax)
         {
@@ -435,12 +435,12 @@ public class BigCalNum
         BigCalNum abc = (BigCalNum)A.Clone();
         BigCalNum fbc = (BigCalNum)B.Clone();
 
-        int Acng = abc.cnt +(int)System.Math.Floor(System.Math.Abs(abc.num)).ToString().Length;
+        int Acng = abc.cnt +System.Math.Floor(System.Math.Abs(abc.num)).ToString().Length;
         if (abc.num < 0)
         {
             Acng *= -1;
         }
-        int Bcng = fbc.cnt +(int)System.Math.Floor(System.Math.Abs(fbc.num)).ToString().Length;
+        int Bcng = fbc.cnt +System.Math.Floor(System.Math.Abs(fbc.num)).ToString().Length;
         if (fbc.num < 0)
         {
             Bcng *= -1;

@@ -318,7 +318,7 @@ public class MainUI : MonoBehaviour {
 	public void SetHeroDPS(BigCalNum dps){
 		HeroDPS.text = BigCalNum.ConvertString (dps);
 		if (UnderMenuMain.self.nowIndex == 1) {
-			UnderMenuMain.self.UIPlusObj [(int)UnderMenuMain.self.nowIndex].GetComponent<MenuUIOtherView> ().LeftText.text = BigCalNum.ConvertString (dps) + " <color=#696969>DPS</color>";
+			UnderMenuMain.self.UIPlusObj [UnderMenuMain.self.nowIndex].GetComponent<MenuUIOtherView> ().LeftText.text = BigCalNum.ConvertString (dps) + " <color=#696969>DPS</color>";
 		}
 	}
 }

@@ -32,7 +32,7 @@ public class SkillMainControl : MonoBehaviour {
 	void FixedUpdate () {
 		for(int i=0;i<skillBtn.Length;i++){
 			int lv=(int)MainGameControl.self.playerMainData.GetType().GetField("skill"+(i+1)+"Lv").GetValue(MainGameControl.self.playerMainData);
-			double endtime=(double)MainGameControl.self.playerSkillData[(i+1)].usetime;
+			double endtime=MainGameControl.self.playerSkillData[(i+1)].usetime;
 			if(skillBtn[i].activeSelf==false){if(lv>0 || endtime>0){skillBtn[i].SetActive(true);}}
 			else{
 				if(lv<=0 && endtime<=0){skillBtn[i].SetActive(false);}

@@ -289,7 +289,7 @@ public class PopupUIMain : MonoBehaviour {
 		}else if(type == "skill"){
 		Obj.GetComponent<PopFairyBase>().mainImage.sprite = ImageDataBank.self.PlayerSkillImg[int.Parse(value)-1];
 		Obj.GetComponent<PopFairyBase>().rewardText.text = MainGameControl.self.playerSkillData[int.Parse(value)].info
-		 	+"\n"+"効果時間："+ ((float)MainGameControl.self.playerSkillData[int.Parse(value)].time*0.5f) +"秒";
+		 	+"\n"+"効果時間："+ (MainGameControl.self.playerSkillData[int.Parse(value)].time*0.5f) +"秒";
 		}else if(type == "gem"){
 		Obj.GetComponent<PopFairyBase>().mainImage.sprite = ImageDataBank.self.GemStoreImg[0];
 		Obj.GetComponent<PopFairyBase>().rewardText.text = "Bポイントを"+value+"獲得";

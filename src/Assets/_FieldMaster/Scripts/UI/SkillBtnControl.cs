@@ -22,7 +22,7 @@ public class SkillBtnControl : MonoBehaviour {
 			MainGameControl.self.playerSkillData[skillno].usetime -= 1f*Time.deltaTime;
 			btnimg.color = new Color(0.5f, 0.5f, 0.5f);
 			gageimg.color = new Color(1f, 0.51f, 0f);
-	    	double cntfill = (double)MainGameControl.self.playerSkillData[skillno].usetime
+	    	double cntfill = MainGameControl.self.playerSkillData[skillno].usetime
 		 	                  /(double)MainGameControl.self.playerSkillData[skillno].time;
 	    	gageimg.fillAmount = (float)cntfill;
 		}else{
@@ -40,7 +40,7 @@ public class SkillBtnControl : MonoBehaviour {
 				double alltime  = time -nowtime;
 				if(alltime <= 0){
 					MainGameControl.self.playerMainData.GetType()
-                                   .GetField("skill"+ skillno +"time").SetValue(MainGameControl.self.playerMainData, (int)0);
+                                   .GetField("skill"+ skillno +"time").SetValue(MainGameControl.self.playerMainData, 0);
 					return;
 				}
 
