@@ -42,8 +42,7 @@ public static partial class Scenes
 		GameObject go = Panel("MainUI", ui.transform);
 		MainUI m = go.AddComponent<MainUI>();
 		m.UICam = uiCam;
-		GameObject tap = Effect("TapEffect", 0.3f);
-		m.tapEffect = tap;
+		m.tapEffect = Effect("TapEffect", 0.3f);
 		GameObject dmg = new GameObject("DMGText", typeof(RectTransform));
 		dmg.AddComponent<Text>().fontSize = 40;
 		dmg.AddComponent<DMGTextScript>();

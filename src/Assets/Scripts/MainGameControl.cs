@@ -483,7 +483,7 @@ public class MainGameControl : MonoBehaviour {
 			BigCalNum defCost = new BigCalNum((string)DT.Rows[0]["defCost"]);					//プレイヤーコスト
 			float costCalc = Convert.ToSingle(DT.Rows[0]["costCal"]);							//プレイヤーコスト補正値
 
-			double lvn = playerMainData.lv+0;
+			double lvn = playerMainData.lv;
 			playerMainData.nextPrice = new BigCalNum(4,0) + new BigCalNum(lvn * (1 + (lvn * 0.11 * lvn / 18.0)),0);
 			playerMainData.nextPrice.num *= (lvn * 0.01 + 1);
 			playerMainData.nextPrice.cnt += (int)Math.Floor(lvn / 50.0);
@@ -509,7 +509,7 @@ public class MainGameControl : MonoBehaviour {
 
 				for( int lv = playerMainData.lv;lv <= (playerMainData.lv+100);lv++ )
 				{
-					lvn = lv+0;
+					lvn = lv;
 					BigCalNum nextPrice = new BigCalNum(4,0) + new BigCalNum(lvn * (1 + (lvn * 0.11 * lvn / 18.0)),0);
 					nextPrice.num *= (lvn * 0.01 + 1);
 					nextPrice.cnt += (int)Math.Floor(lvn / 50.0);
@@ -1036,9 +1036,7 @@ public class MainGameControl : MonoBehaviour {
 				coin -= playerMainData.nextPrice;
 				playerMainData.lv += cnt;
 				
-				BigCalNum cal =	DMGPlayerCal( playerMainData.lv );
-
-				playerMainData.nowDPS	= cal;
+				playerMainData.nowDPS	= DMGPlayerCal( playerMainData.lv );
 				MainDMG.SetMyDPS(playerMainData.nowDPS);
 
 				//トロフィーの設定にレベルアップを記録
@@ -1055,9 +1053,7 @@ public class MainGameControl : MonoBehaviour {
 				coin -= playerMainData.nextPrice10;
 				playerMainData.lv += cnt;
 				
-				BigCalNum cal = DMGPlayerCal( playerMainData.lv );
-				
-				playerMainData.nowDPS	= cal;
+				playerMainData.nowDPS	= DMGPlayerCal( playerMainData.lv );
 				MainDMG.SetMyDPS(playerMainData.nowDPS);
 
 				//トロフィーの設定にレベルアップを記録
@@ -1074,9 +1070,7 @@ public class MainGameControl : MonoBehaviour {
 				coin -= playerMainData.nextPrice100;
 				playerMainData.lv += cnt;
 				
-				BigCalNum cal =	DMGPlayerCal( playerMainData.lv );
-
-				playerMainData.nowDPS	= cal;		
+				playerMainData.nowDPS	= DMGPlayerCal( playerMainData.lv );		
 				MainDMG.SetMyDPS(playerMainData.nowDPS);
 
 				//トロフィーの設定にレベルアップを記録
@@ -1202,7 +1196,6 @@ public class MainGameControl : MonoBehaviour {
 		Hashtable returnData = new Hashtable();
 		
 		float t = 0;			   //取得遺物算出時に使われる値
-		float work;
 		
 		//ステージ分
 		t = Mathf.Ceil((float)(this.stageMainData.stage-79) * 0.15f);
@@ -1221,7 +1214,6 @@ public class MainGameControl : MonoBehaviour {
 
 		//レベル算出
 		t = 0;
-		work = 0;
 		int lvcnt = 0;
 		bool fullflag = true;
 		foreach( KeyValuePair<int,HeroData> i in this.heroMainData ) {
@@ -1233,8 +1225,7 @@ public class MainGameControl : MonoBehaviour {
 		}
 		if( this.heroMainData.Count <= 0) { fullflag = false; }
 
-		work = Mathf.Floor((float)lvcnt / 1000);
-		t = work;
+		t = Mathf.Floor((float)lvcnt / 1000);
 		t *= ( this.artifactCalParaData.RelicUp + 1 );
 		t = Mathf.Ceil(t);
 
@@ -1255,7 +1246,6 @@ public class MainGameControl : MonoBehaviour {
 	//レベル
 	public long CalLevelRelicNum() {
 		float t = 0;			   //取得遺物算出時に使われる値
-		float work;
 		
 		//レベル算出
 		int lvcnt = 0;
@@ -1264,8 +1254,7 @@ public class MainGameControl : MonoBehaviour {
 		}
 		print("hl" + lvcnt);
 		
-		work = Mathf.Floor((float)lvcnt / 1000);
-		t = work;
+		t = Mathf.Floor((float)lvcnt / 1000);
 		t *= ( this.artifactCalParaData.RelicUp + 1 );
 		t = Mathf.Ceil(t);
 
@@ -2078,9 +2067,7 @@ public class MainGameControl : MonoBehaviour {
 		SqliteDatabase sqldb = new SqliteDatabase(dbname+".db");
 		
 		string query = "select "+select+" from " + table + " where " + where;
-		DataTable dt = sqldb.ExecuteQuery(query);
-		
-		return dt;
+		return sqldb.ExecuteQuery(query);
 	}
 	
 	public void InsertSQLite( string dbname, string table, Hashtable data ) {
@@ -3181,9 +3168,7 @@ public class MainGameControl : MonoBehaviour {
 		SavableSingleton<SaveData>.Instance.SETData.leaveCoinnum = settingData.leaveCoin.num;
 		SavableSingleton<SaveData>.Instance.SETData.leaveCoincnt = settingData.leaveCoin.cnt;
 
-		string str = SavableSingleton<SaveData>.Instance.SaveAndString();
-		
-		return str;
+		return SavableSingleton<SaveData>.Instance.SaveAndString();
 	}
 	
 	//==============================//

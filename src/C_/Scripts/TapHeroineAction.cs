@@ -5,9 +5,6 @@ public class TapHeroineAction : MonoBehaviour {
 	public string type;
 	public GameObject targetObj;
 
-	public TapHeroineAction() {
-	}
-
 	public void HeroineActionFunc() {
 		if(type == "erika") {
 			targetObj.GetComponent<HErikaControl>().TapOuenAction();

@@ -15,7 +15,6 @@ public class BentoMainControl : MonoBehaviour {
     public void StartFunc()
     {
         Vector3 pos = RouteSC.startpos.transform.localPosition;
-        pos.y = pos.y;
         transform.localPosition = pos;
         mainAnim.Play(animList[2].name, 0, 0f);
         phase = 1;

@@ -50,7 +50,6 @@ public class BigCalNum
     }
     public static long ConvertLong(String temp)
     {
-        long returnslong = 0;
         if (temp == string.Empty)
         {
             temp = "0";
@@ -91,12 +90,10 @@ public class BigCalNum
             zeroCount += 12 + 3 * temptitanscnt;
         }
 
-        returnslong = (long)System.Math.Round(System.Math.Pow(10, zeroCount) * num, 3);
-        return returnslong;
+        return (long)System.Math.Round(System.Math.Pow(10, zeroCount) * num, 3);
     }
     public static ulong ConvertULong(String temp)
     {
-        ulong returnslong = 0;
         if (temp == string.Empty)
         {
             temp = "0";
@@ -137,20 +134,15 @@ public class BigCalNum
             zeroCount += 12 + 3 * temptitanscnt;
         }
 
-        returnslong = (ulong)System.Math.Round(System.Math.Pow(10, zeroCount) * num, 3);
-        return returnslong;
+        return (ulong)System.Math.Round(System.Math.Pow(10, zeroCount) * num, 3);
     }
     public static long ConvertBCNLong(BigCalNum temp)
     {
-        long returnslong = 0;
-        returnslong = (long)System.Math.Round(System.Math.Pow(10, temp.cnt) * temp.num, 3);
-        return returnslong;
+        return (long)System.Math.Round(System.Math.Pow(10, temp.cnt) * temp.num, 3);
     }
     public static ulong ConvertBCNULong(BigCalNum temp)
     {
-        ulong returnslong = 0;
-        returnslong = (ulong)System.Math.Round(System.Math.Pow(10, temp.cnt) * temp.num, 3);
-        return returnslong;
+        return (ulong)System.Math.Round(System.Math.Pow(10, temp.cnt) * temp.num, 3);
     }
 
     //longの数値を文字列変換して返す

@@ -145,7 +145,6 @@ public class SkillMainControl : MonoBehaviour {
 				PlayerScript.skill6Obj.SetActive(true);
 			}
 		}
-		lv=lv*1;
 	}
 
 
