@@ -48,7 +48,7 @@ public static partial class Scenes
 		game.AddComponent<BGMControl>().BGMs = Clips("bgm", 3);
 		ImageDataBank bank = game.AddComponent<ImageDataBank>();
 		foreach (System.Reflection.FieldInfo f in typeof(ImageDataBank).GetFields())
-			if (f.FieldType == typeof(Sprite[])) f.SetValue(bank, Sprites(f.Name, f.Name == "ArtifactImg" ? 29 : f.Name == "AchievementImg" ? 14 : f.Name.EndsWith("Skill") ? 16 : 30));
+			if (f.FieldType == typeof(Sprite[])) f.SetValue(bank, Sprites(f.Name, f.Name == "ArtifactImg" ? MainGameControl.ARTIFACTMAX : f.Name == "AchievementImg" ? MainGameControl.TROPHYMAX : f.Name.EndsWith("Skill") ? 16 : 30));
 		game.AddComponent<BackGroundSaveControl>();
 		game.AddComponent<RankingControl>();
 		game.AddComponent<AdfurikunControl>();

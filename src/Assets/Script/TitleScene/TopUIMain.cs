@@ -79,7 +79,7 @@ public class TopUIMain : MonoBehaviour {
 		TopAchievement.DiaNum.text = BigCalNum.ConvertLongString(MainGameControl.self.gem);
 
 		//アイコンのあれ
-		for (int i = 0; i < 14; i++) {
+		for (int i = 0; i < MainGameControl.TROPHYMAX; i++) {
 			TopAchievement.PutTrophyUIBase(i);
 		}
 
