@@ -76,8 +76,8 @@ public class BackGroundSaveControl : MonoBehaviour
 			yield break;
 		}
 		objectID = null;
-		foreach (ParseObject log in task.Result) {
-			objectID = log.ObjectId;
+		foreach (ParseObject obj in task.Result) {
+			objectID = obj.ObjectId;
 		}
 
 		if (funcCase == "save") {

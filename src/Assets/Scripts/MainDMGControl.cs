@@ -123,8 +123,8 @@ public class MainDMGControl : MonoBehaviour
 		qrt += MainGameControl.self.gameCalParaData.CriticalUp + MainGameControl.self.artifactCalParaData.CriticalUp;
 
 		if (MainGameControl.self.playerSkillData [3].usetime > 0) {
-			double skill4 = BigCalNum.ConvertBCNLong(MainGameControl.self.playerSkillData [3].cal)*0.01;
-			qrt += qrt*(float)skill4;
+			double skill3 = BigCalNum.ConvertBCNLong(MainGameControl.self.playerSkillData [3].cal)*0.01;
+			qrt += qrt*(float)skill3;
 		}
 
 		if (Random.Range (0.0f, 100.0f) <= qrt) {

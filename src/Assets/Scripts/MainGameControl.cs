@@ -1017,10 +1017,10 @@ public class MainGameControl : MonoBehaviour {
 		BigCalNum defDMG = DMGPlayerCal( lv );
 		BigCalNum LastDMG = new BigCalNum(0,0);
 		
-		BigCalNum work = (defDMG * (gameCalParaData.AllDamageUp+artifactCalParaData.AllDamageUp+1));
-		BigCalNum work2 = (gameCalParaData.TotalHeroDPS * gameCalParaData.TotalDPSUp);
-		float work3 = (gameCalParaData.AllTapDamageUp + artifactCalParaData.AllTapDamageUp + 1);			  
-		LastDMG = (work + work2) * work3;
+		BigCalNum playerDMG = (defDMG * (gameCalParaData.AllDamageUp+artifactCalParaData.AllDamageUp+1));
+		BigCalNum heroDMG = (gameCalParaData.TotalHeroDPS * gameCalParaData.TotalDPSUp);
+		float tapRate = (gameCalParaData.AllTapDamageUp + artifactCalParaData.AllTapDamageUp + 1);			  
+		LastDMG = (playerDMG + heroDMG) * tapRate;
 
 		return LastDMG;
 

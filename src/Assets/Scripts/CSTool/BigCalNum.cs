@@ -231,7 +231,7 @@ public class BigCalNum
     //一般的な形式に変換
     public static string ConvertString(BigCalNum temp)
     {
-        string returnslong = string.Empty;
+        string result = string.Empty;
         BigCalNum passage = (BigCalNum)temp.Clone();
 
         //整数の部分が３桁を超えていたら、右に小数点をずらす
@@ -276,27 +276,27 @@ public class BigCalNum
         }
         //小数点第三位で四捨五入する
         passage.num = System.Math.Round(passage.num, 2);
-        returnslong = string.Format("{0:f2}", passage.num);
+        result = string.Format("{0:f2}", passage.num);
         if (passage.cnt == 0)
         {
-            returnslong = string.Empty;
-            returnslong = (passage.num).ToString();
+            result = string.Empty;
+            result = (passage.num).ToString();
         }
         else if (passage.cnt == 3)
         {
-            returnslong += "k";
+            result += "k";
         }
         else if (passage.cnt == 6)
         {
-            returnslong += "M";
+            result += "M";
         }
         else if (passage.cnt == 9)
         {
-            returnslong += "G";
+            result += "G";
         }
         else if (passage.cnt == 12)
         {
-            returnslong += "T";
+            result += "T";
         }
         else
         {
@@ -305,14 +305,14 @@ public class BigCalNum
             //文字列変換//3個で繰り上げのためここで割る
             string changestr = ToAlphabet(zerocount / 3).ToLower();
             changestr = changestr[0] + changestr;
-            returnslong += changestr;
+            result += changestr;
         }               
 
-        return returnslong;
+        return result;
     }
     public static BigCalNum ConvertBCN(string temp)
     {
-        BigCalNum returnslong = new BigCalNum(0, 0);
+        BigCalNum result = new BigCalNum(0, 0);
 
         if (temp == string.Empty)
         {
@@ -324,37 +324,37 @@ public class BigCalNum
         }
         string changenum = System.Text.RegularExpressions.Regex.Replace(temp, @"[\d.-]", string.Empty);
         string preserve = System.Text.RegularExpressions.Regex.Replace(temp, @"[a-z,A-Z]", string.Empty);
-        returnslong.num = double.Parse(preserve);
+        result.num = double.Parse(preserve);
 
         if (changenum == string.Empty)
         {
-            returnslong.cnt = 0;
+            result.cnt = 0;
         }
         else if (changenum == "k")
         {
-            returnslong.cnt += 3;
+            result.cnt += 3;
         }
         else if (changenum == "M")
         {
-            returnslong.cnt += 6;
+            result.cnt += 6;
         }
         else if (changenum == "G")
         {
-            returnslong.cnt += 9;
+            result.cnt += 9;
         }
         else if (changenum == "T")
         {
-            returnslong.cnt += 12;
+            result.cnt += 12;
         }
         else
         {
             //なくてもいいけど、念の為。
             changenum = changenum.Substring(1);
             int temptitanscnt = (ToInt(changenum.ToUpper()));
-            returnslong.cnt += 12 + 3 * temptitanscnt;
+            result.cnt += 12 + 3 * temptitanscnt;
         }
-        returnslong = digitsCheck(returnslong);
-        return returnslong;
+        result = digitsCheck(result);
+        return result;
     }
     //デバック用
     public void DebugLog()
@@ -424,16 +424,16 @@ public class BigCalNum
     //2で   A = B
     public static int compare(BigCalNum A,BigCalNum B)
     {
-        BigCalNum abc = (BigCalNum)A.Clone();
-        BigCalNum fbc = (BigCalNum)B.Clone();
+        BigCalNum aCopy = (BigCalNum)A.Clone();
+        BigCalNum bCopy = (BigCalNum)B.Clone();
 
-        int Acng = abc.cnt +System.Math.Floor(System.Math.Abs(abc.num)).ToString().Length;
-        if (abc.num < 0)
+        int Acng = aCopy.cnt +System.Math.Floor(System.Math.Abs(aCopy.num)).ToString().Length;
+        if (aCopy.num < 0)
         {
             Acng *= -1;
         }
-        int Bcng = fbc.cnt +System.Math.Floor(System.Math.Abs(fbc.num)).ToString().Length;
-        if (fbc.num < 0)
+        int Bcng = bCopy.cnt +System.Math.Floor(System.Math.Abs(bCopy.num)).ToString().Length;
+        if (bCopy.num < 0)
         {
             Bcng *= -1;
         }
@@ -446,11 +446,11 @@ public class BigCalNum
             return 0;
         }
 
-        if (abc.num > fbc.num)
+        if (aCopy.num > bCopy.num)
         {
             return 1;
         }
-        else if( fbc.num > abc.num)
+        else if( bCopy.num > aCopy.num)
         {
             return 0;
         }
@@ -459,64 +459,64 @@ public class BigCalNum
     //浮動小数点少数第３位の計算でBigCalNumが折れないようにする
     public BigCalNum floatMulti(float temp)
     {
-        BigCalNum returnslong = new BigCalNum(0, 0);
+        BigCalNum result = new BigCalNum(0, 0);
         temp = (float)Math.Round(temp, 3);
-        returnslong.num = num*temp;
-        returnslong.cnt = this.cnt;
-        returnslong = digitsCheck(returnslong);
-        return returnslong;
+        result.num = num*temp;
+        result.cnt = this.cnt;
+        result = digitsCheck(result);
+        return result;
     }
     //浮動小数点少数第３位の計算でBigCalNumが折れないようにする
     public BigCalNum doubleMulti(double temp)
     {
-        BigCalNum returnslong = new BigCalNum(0, 0);
+        BigCalNum result = new BigCalNum(0, 0);
         temp = Math.Round(temp, 3);
-        returnslong.num = num * temp;
-        returnslong.cnt = this.cnt;
-        returnslong = digitsCheck(returnslong);
-        return returnslong;
+        result.num = num * temp;
+        result.cnt = this.cnt;
+        result = digitsCheck(result);
+        return result;
     }
 
     //除算////自分の独自処理
     public BigCalNum division(BigCalNum temp)
     {
         BigCalNum afterp = (BigCalNum)temp.Clone();
-        BigCalNum returnslong = new BigCalNum(0,0);
-        returnslong.num = this.num / afterp.num;
-        returnslong.cnt = this.cnt - afterp.cnt;
+        BigCalNum result = new BigCalNum(0,0);
+        result.num = this.num / afterp.num;
+        result.cnt = this.cnt - afterp.cnt;
 
-        if (returnslong.cnt < 0)
+        if (result.cnt < 0)
         {
-            if ( returnslong.cnt > 8)
+            if ( result.cnt > 8)
             {
-                returnslong.num = 0;
+                result.num = 0;
             }
             else
             {
-                returnslong.num *= System.Math.Pow(0.1, System.Math.Abs(returnslong.cnt));
+                result.num *= System.Math.Pow(0.1, System.Math.Abs(result.cnt));
             }
-            returnslong.cnt = 0;
+            result.cnt = 0;
         }
         
-        returnslong = digitsCheck(returnslong);
-        return returnslong;
+        result = digitsCheck(result);
+        return result;
     }
     //乗算
     public BigCalNum multi(BigCalNum temp)
     {
         BigCalNum afterp = (BigCalNum)temp.Clone();
-        BigCalNum returnslong = new BigCalNum(0, 0);
-        returnslong.num = this.num * afterp.num;
-        returnslong.cnt = this.cnt + afterp.cnt;
+        BigCalNum result = new BigCalNum(0, 0);
+        result.num = this.num * afterp.num;
+        result.cnt = this.cnt + afterp.cnt;
 
-        returnslong = digitsCheck(returnslong);
-        return returnslong;
+        result = digitsCheck(result);
+        return result;
     }
     //減算
     public BigCalNum minus(BigCalNum temp)
     {
         BigCalNum afterp = (BigCalNum)temp.Clone();
-        BigCalNum returnslong = new BigCalNum(0, 0);
+        BigCalNum result = new BigCalNum(0, 0);
         double selfnum = this.num;
         int def = 0;
         if (cnt > afterp.cnt)
@@ -530,7 +530,7 @@ public class BigCalNum
             {
                 afterp.num *= System.Math.Pow(0.1, def);
             }
-            returnslong.cnt = this.cnt;
+            result.cnt = this.cnt;
         }
         else if (cnt < afterp.cnt)
         {
@@ -543,25 +543,25 @@ public class BigCalNum
             {
                 selfnum *= System.Math.Pow(0.1, def);
             }
-            returnslong.cnt = afterp.cnt;
+            result.cnt = afterp.cnt;
 
         }
         else
         {
-            returnslong.cnt = this.cnt;
+            result.cnt = this.cnt;
         }
 
-        returnslong.num = selfnum - afterp.num;
+        result.num = selfnum - afterp.num;
 
-        returnslong = digitsCheck(returnslong);
-        return returnslong;
+        result = digitsCheck(result);
+        return result;
     }
     //加算
     public BigCalNum plus(BigCalNum temp)
     {
         
         BigCalNum afterp = (BigCalNum)temp.Clone();
-        BigCalNum returnslong = new BigCalNum(0, 0);
+        BigCalNum result = new BigCalNum(0, 0);
         double selfnum = this.num;
         int def = 0;
         if(cnt > afterp.cnt)
@@ -575,7 +575,7 @@ public class BigCalNum
             {
                 afterp.num *= System.Math.Pow(0.1, def);
             }
-            returnslong.cnt = this.cnt;
+            result.cnt = this.cnt;
         }
         else if(cnt < afterp.cnt)
         {
@@ -588,18 +588,18 @@ public class BigCalNum
             {
                 selfnum *= System.Math.Pow(0.1, def);
             }
-            returnslong.cnt = afterp.cnt;
+            result.cnt = afterp.cnt;
             
         }
         else
         {
-            returnslong.cnt = this.cnt;
+            result.cnt = this.cnt;
         }
 
-        returnslong.num = selfnum + afterp.num;
+        result.num = selfnum + afterp.num;
 
-        returnslong = digitsCheck(returnslong);
-        return returnslong;
+        result = digitsCheck(result);
+        return result;
     }
 
     //アルファベット変換補助関数

@@ -133,12 +133,12 @@ public class MainUI : MonoBehaviour {
 		tobj.GetComponent<DropTextScript> ().SetUP (coin, ret);
 	}
 
-	public void SetDMGText(BigCalNum dmg, bool flag, string type){
+	public void SetDMGText(BigCalNum dmg, bool cri, string type){
 		Vector3 scalesave = DMGTextObj.transform.localScale;
 		GameObject tobj = SearchUsedmgText ();
 		if (tobj != null) {
 			tobj.transform.localScale = scalesave;
-			tobj.GetComponent<DMGTextScript> ().SetUP (BigCalNum.ConvertString(dmg), flag, type);
+			tobj.GetComponent<DMGTextScript> ().SetUP (BigCalNum.ConvertString(dmg), cri, type);
 		}
 	}
 
@@ -164,28 +164,28 @@ public class MainUI : MonoBehaviour {
 	public void SetCoin(string coin){
 		CoinText.text = coin;
 		int length = CoinText.text.Length;
-		float dmgx = length * 20f;
-		if (dmgx < 30) {
-			dmgx = 30f;
+		float width = length * 20f;
+		if (width < 30) {
+			width = 30f;
 		}
-		CoinTextRect.sizeDelta = new Vector2 (dmgx, CoinTextRect.sizeDelta.y);
+		CoinTextRect.sizeDelta = new Vector2 (width, CoinTextRect.sizeDelta.y);
 		Vector3 rets = CoinImage.transform.localPosition;
-		rets.x = dmgx * -0.5f;
+		rets.x = width * -0.5f;
 		CoinImage.transform.localPosition = rets;
 	}
 
 	public void SetRelic(string relic){
 		RelicText.text = relic;
 		int length = relic.Length;
-		float dmgx = length * 20f;
-		if (dmgx < 30) {
-			dmgx = 30f;
+		float width = length * 20f;
+		if (width < 30) {
+			width = 30f;
 		}
-		RelicTextRect.sizeDelta = new Vector2 (dmgx, RelicTextRect.sizeDelta.y);
+		RelicTextRect.sizeDelta = new Vector2 (width, RelicTextRect.sizeDelta.y);
 		Vector3 rets = RelicImage.transform.localPosition;
-		rets.x = dmgx * -1.3f;
-		if (dmgx >= 100) {
-			rets.x = dmgx * -1f;
+		rets.x = width * -1.3f;
+		if (width >= 100) {
+			rets.x = width * -1f;
 		}
 		RelicImage.transform.localPosition = rets;
 	}
@@ -197,18 +197,18 @@ public class MainUI : MonoBehaviour {
 		RelicObj.GetComponent<TimerView> ().waittime = 3.5f;
 	}
 
-	public void SetGem(string relic){
-		GemText.text = relic;
-		int length = relic.Length;
-		float dmgx = length * 20f;
-		if (dmgx < 30) {
-			dmgx = 30f;
+	public void SetGem(string gem){
+		GemText.text = gem;
+		int length = gem.Length;
+		float width = length * 20f;
+		if (width < 30) {
+			width = 30f;
 		}
-		GemTextRect.sizeDelta = new Vector2 (dmgx, GemTextRect.sizeDelta.y);
+		GemTextRect.sizeDelta = new Vector2 (width, GemTextRect.sizeDelta.y);
 		Vector3 rets = GemImage.transform.localPosition;
-		rets.x = dmgx * -1.3f;
-		if (dmgx >= 100) {
-			rets.x = dmgx * -1f;
+		rets.x = width * -1.3f;
+		if (width >= 100) {
+			rets.x = width * -1f;
 		}
 		GemImage.transform.localPosition = rets;
 	}

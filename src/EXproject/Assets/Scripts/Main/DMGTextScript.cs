@@ -12,11 +12,11 @@ public class DMGTextScript : MonoBehaviour{
 	void Update (){
 	}
 
-	public void SetUP(string dmg, bool flag, string type){
+	public void SetUP(string dmg, bool cri, string type){
 
 		GetComponent<UnityEngine.UI.Text>().text = dmg;
 		Vector3 newPos = transform.localPosition;
-		if (flag == true){
+		if (cri == true){
 			newPos.x = 0f;
 			float dmgfontsize = GetComponent<UnityEngine.UI.Text>().fontSize * 1.3f;
 			dmgfontsize = Mathf.Round(dmgfontsize);
