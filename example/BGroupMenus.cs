@@ -18,10 +18,10 @@ public static partial class Scenes
 		um.UIPlusObj = tabs.Select(t => { GameObject p = Panel(t + "Plus", go.transform, false); Wire(p.AddComponent<MenuUIOtherView>()); return p; }).ToArray();
 		um.btnSprite = Sprites("btn", 4);
 		um.moneySprite = Sprites("money", 3);
-		GameObject neu = new GameObject("New", typeof(RectTransform));
-		neu.AddComponent<NewUIBase>();
-		Label("label", neu.transform, "NEW");
-		um.NewObj = Engine.Prefab(neu);
+		GameObject newMark = new GameObject("New", typeof(RectTransform));
+		newMark.AddComponent<NewUIBase>();
+		Label("label", newMark.transform, "NEW");
+		um.NewObj = Engine.Prefab(newMark);
 		um.UIPlayerBase = Item<MenuUIBase>("UIPlayerBase");
 		um.UISkillBase = Item<MenuUIBase>("UISkillBase");
 		um.UIPreStageBase = Item<MenuUIBase>("UIPreStageBase");

@@ -246,8 +246,8 @@ public class SaveTests
 
 			// 答えが20秒来ないとタイムアウト: 閉じると入力欄に戻る
 			Press(s, Acc + "MessageObj/close");
-			object server = typeof(ParseClient).GetField("Lock", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-			Monitor.Enter(server);
+			object parseLock = typeof(ParseClient).GetField("Lock", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			Monitor.Enter(parseLock);
 			try
 			{
 				s.Run("type " + Acc + "FormObj/PWform pw1");
@@ -257,7 +257,7 @@ public class SaveTests
 				Press(s, Acc + "MessageObj/close");
 				Assert.Contains(Acc + "SinginLogin/Login", s.Show(Acc));
 			}
-			finally { Monitor.Exit(server); }
+			finally { Monitor.Exit(parseLock); }
 
 			// 遅れてログインした。保存先の答えが壊れている (通信が切れた) と、取得もアップロードも失敗を表示する
 			string broken = Path.Combine(s.Folder, "parse", "PlayData");

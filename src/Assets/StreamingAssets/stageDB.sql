@@ -33,31 +33,31 @@ CREATE TABLE obj (id INTEGER PRIMARY KEY, stage INTEGER, sprite TEXT,
 CREATE TABLE enemy (stage INTEGER PRIMARY KEY, zakoName TEXT, zakoBase TEXT, zakoFace TEXT, zakoAnim TEXT, zakoWeapon TEXT,
 	miniName TEXT, miniSprite TEXT, bossName TEXT, bossType TEXT, bossSprite TEXT);
 
--- ステージ 1, 5, 10, ... 3500 (a = 地域番号、5面毎に次の地域)
-CREATE TABLE stagelist (stage INTEGER PRIMARY KEY, a INTEGER, r INTEGER);
+-- ステージ 1, 5, 10, ... 3500 (areaNo = 地域番号、5面毎に次の地域。lap = 地域を何巡目か、3巡で繰り返し)
+CREATE TABLE stagelist (stage INTEGER PRIMARY KEY, areaNo INTEGER, lap INTEGER);
 WITH RECURSIVE s(stage) AS (SELECT 1 UNION ALL SELECT CASE WHEN stage = 1 THEN 5 ELSE stage + 5 END FROM s WHERE stage < 3500)
 INSERT INTO stagelist SELECT stage, (stage / 5) % 6, (stage / 30) % 3 FROM s;
 
 INSERT INTO bg
-SELECT l.stage, a.name, l.a + 1, 'area' || (l.a + 1),
-	'sky', '', CASE l.r WHEN 0 THEN '255,255,255' WHEN 1 THEN '255,210,170' ELSE '150,160,220' END,
-	'far', '' || l.a, '255,255,255',
-	'near', '' || l.a, '255,255,255',
-	'ground', '' || l.a, '255,255,255'
-FROM stagelist l JOIN area a ON a.no = l.a;
+SELECT l.stage, a.name, l.areaNo + 1, 'area' || (l.areaNo + 1),
+	'sky', '', CASE l.lap WHEN 0 THEN '255,255,255' WHEN 1 THEN '255,210,170' ELSE '150,160,220' END,
+	'far', '' || l.areaNo, '255,255,255',
+	'near', '' || l.areaNo, '255,255,255',
+	'ground', '' || l.areaNo, '255,255,255'
+FROM stagelist l JOIN area a ON a.no = l.areaNo;
 
 INSERT INTO obj (stage, sprite, bg3_sheet, bg3_sprite, bg3_color, bg3_scale, bg3_xpos, bg3_ypos, bg3_zpos)
-SELECT l.stage, 'area' || (l.a + 1), 'obj', '0', '255,255,255', '1/1', -40, 10, 0 FROM stagelist l
+SELECT l.stage, 'area' || (l.areaNo + 1), 'obj', '0', '255,255,255', '1/1', -40, 10, 0 FROM stagelist l
 UNION ALL
-SELECT l.stage, 'area' || (l.a + 1), 'obj', '1', '255,255,255', '1/1', 45, 5, 0 FROM stagelist l
+SELECT l.stage, 'area' || (l.areaNo + 1), 'obj', '1', '255,255,255', '1/1', 45, 5, 0 FROM stagelist l
 ORDER BY 1;
 
 INSERT INTO enemy
 SELECT l.stage, a.zakoName,
-	char(65 + l.a % 3), char(65 + (l.a + l.r) % 3), '' || (1 + l.a % 2), '',
-	a.miniName, char(65 + l.a % 3),
-	a.bossName, '' || (1 + l.r % 2), char(65 + l.a % 3)
-FROM stagelist l JOIN area a ON a.no = l.a;
+	char(65 + l.areaNo % 3), char(65 + (l.areaNo + l.lap) % 3), '' || (1 + l.areaNo % 2), '',
+	a.miniName, char(65 + l.areaNo % 3),
+	a.bossName, '' || (1 + l.lap % 2), char(65 + l.areaNo % 3)
+FROM stagelist l JOIN area a ON a.no = l.areaNo;
 
 DROP TABLE stagelist;
 DROP TABLE area;
