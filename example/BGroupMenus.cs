@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// シーン BGroup のメニュー: 下のタブとその項目、ポップアップ、上のメニュー (設定、ミッション、クラウドセーブ…)
+/// シーン BGroup のメニュー: 下のタブとその項目、ポップアップ
 public static partial class Scenes
 {
 	static void Menus()

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// シーン BGroup の UI: 画面上部の表示、カットイン、チュートリアル、スキルボタン、デバッグパネル
+/// シーン BGroup の UI: 画面上部の表示、カットイン、チュートリアル
 public static partial class Scenes
 {
 	/// ボタンの onClick / EventTrigger が呼ぶ先 (ボタン自身やその親にないとき)
@@ -90,7 +90,7 @@ public static partial class Scenes
 		m.BossTimebar.sizeDelta = new Vector2(0, 20);
 	}
 
-	/// 前面の演出 (FrontUI、CutInEffectControl)、チュートリアル、スキルボタン
+	/// 前面の演出 (FrontUI、CutInEffectControl)
 	static void Front()
 	{
 		GameObject go = Panel("Front", ui.transform);
